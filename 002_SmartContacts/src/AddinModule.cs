@@ -304,9 +304,9 @@ namespace SmartContacts
                 {
                     return temp;
                 }
-                Marshal.ReleaseComObject(temp);
+                Utils.ReleaseComObject(temp);
             }
-            Marshal.ReleaseComObject(accs);
+            Utils.ReleaseComObject(accs);
 
             return null;
         }
@@ -336,7 +336,7 @@ namespace SmartContacts
                 }
                 if (_session != null)
                 {
-                    Marshal.ReleaseComObject(_session);
+                    Utils.ReleaseComObject(_session);
                     _session = null;
                 }
                 if (eventsList != null)
@@ -351,11 +351,11 @@ namespace SmartContacts
                 }
                 if (folders != null)
                 {
-                    Marshal.ReleaseComObject(folders);
+                    Utils.ReleaseComObject(folders);
                 }
                 if (_inspectors != null)
                 {
-                    Marshal.ReleaseComObject(_inspectors);
+                    Utils.ReleaseComObject(_inspectors);
                     _inspectors = null;
                 }
                 if (_aboutForm != null)
@@ -470,11 +470,11 @@ namespace SmartContacts
                             if (expl != null)
                             {
                                 ExplorerCollectionItem.ApplyTo(expl);
-                                Marshal.ReleaseComObject(expl);
+                                Utils.ReleaseComObject(expl);
                             }
                         }
                     }
-                    Marshal.ReleaseComObject(explorers);
+                    Utils.ReleaseComObject(explorers);
                 }
             }
             {
@@ -487,10 +487,10 @@ namespace SmartContacts
                         if (insp != null)
                         {
                             InspectorCollectionItem.ApplyTo(insp);
-                            Marshal.ReleaseComObject(insp);
+                            Utils.ReleaseComObject(insp);
                         }
                     }
-                    Marshal.ReleaseComObject(inspectors);
+                    Utils.ReleaseComObject(inspectors);
                 }
             }
         }
@@ -547,7 +547,7 @@ namespace SmartContacts
                     // The mail is recorded for contact rating before being released. Nothing below
                     // uses mailItem after the release.
                     ContactController.ContactSendMail(mailItem);
-                    Marshal.ReleaseComObject(mailItem);
+                    Utils.ReleaseComObject(mailItem);
                     // The search control is reloaded before the container, with two separate
                     // passes over all panes.
                     InstanceReload(SmartContacts.MainForm.ReloadType.SearchControl);
@@ -585,7 +585,7 @@ namespace SmartContacts
 
                 if (subFolders == null)
                 {
-                    if (folder != null) Marshal.ReleaseComObject(folder);
+                    if (folder != null) Utils.ReleaseComObject(folder);
                     return;
                 }
 
@@ -610,13 +610,13 @@ namespace SmartContacts
                         }
                     }
                 }
-                if (subFolders != null) Marshal.ReleaseComObject(subFolders);
+                if (subFolders != null) Utils.ReleaseComObject(subFolders);
             }
             catch (Exception ex)
             {
                 Utils.Log(ex);
             }
-            if (folder != null) Marshal.ReleaseComObject(folder);
+            if (folder != null) Utils.ReleaseComObject(folder);
         }
 
         private void ProcessFolders()
@@ -641,7 +641,7 @@ namespace SmartContacts
                     }
                     finally
                     {
-                        Marshal.ReleaseComObject(folder);
+                        Utils.ReleaseComObject(folder);
                     }
             }
         }
@@ -762,7 +762,7 @@ namespace SmartContacts
             // second close event does nothing.
             if (item.InspectorMailItem != null)
             {
-                Marshal.ReleaseComObject(item.InspectorMailItem);
+                Utils.ReleaseComObject(item.InspectorMailItem);
                 item.InspectorMailItem = null;
                 item.ContainerReload();
             }

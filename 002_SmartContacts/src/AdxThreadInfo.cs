@@ -80,7 +80,7 @@ namespace SmartContacts
             {
                 // Method3 must run before the release, while the COM object is still usable.
                 appObject.Method3();
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(appObject);
+                Utils.ReleaseComObject(appObject);
             }
         }
         #endregion

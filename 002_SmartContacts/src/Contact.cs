@@ -117,7 +117,7 @@ namespace SmartContacts
                 {
                     if (_contactItem != null)
                     {
-                        Marshal.ReleaseComObject(_contactItem);
+                        Utils.ReleaseComObject(_contactItem);
                     }
                     _contactItem = null;
                 }
@@ -472,11 +472,11 @@ namespace SmartContacts
                                 {
                                     // Runs even when the loop breaks after a successful load, so
                                     // every attachment fetched is released.
-                                    Marshal.ReleaseComObject(attachment);
+                                    Utils.ReleaseComObject(attachment);
                                 }
                             }
                         }
-                        Marshal.ReleaseComObject(attachments);
+                        Utils.ReleaseComObject(attachments);
                         // Releases the COM item so it is not kept alive by the cached picture.
                         // Later reads fetch it again.
                         ContactItem = null;
@@ -518,8 +518,8 @@ namespace SmartContacts
                 recipients.ResolveAll();
                 mailItem.Display();
                 // The displayed inspector keeps the mail open, so only this reference is released.
-                Marshal.ReleaseComObject(recipients);
-                Marshal.ReleaseComObject(mailItem);
+                Utils.ReleaseComObject(recipients);
+                Utils.ReleaseComObject(mailItem);
             }
         }
 
@@ -561,7 +561,7 @@ namespace SmartContacts
             {
                 Inspector inspector = ContactItem.GetInspector;
                 inspector.Activate();
-                Marshal.ReleaseComObject(inspector);
+                Utils.ReleaseComObject(inspector);
                 ContactItem = null;
             }
         }
@@ -652,7 +652,7 @@ namespace SmartContacts
                 }
                 if (_contactItem != null)
                 {
-                    Marshal.ReleaseComObject(_contactItem);
+                    Utils.ReleaseComObject(_contactItem);
                 }
             }
             _disposed = true;

@@ -49,7 +49,7 @@ namespace SmartContacts
 						// Resolves only after every recipient is added, so the whole selection is
 						// resolved together.
 						recipients.ResolveAll();
-						Marshal.ReleaseComObject(recipients);
+						Utils.ReleaseComObject(recipients);
 					}
 
 					if (AddinModule.CurrentInstance.UsingAccount() != null)
@@ -58,7 +58,7 @@ namespace SmartContacts
 					// message is shown.
 					if (mainForm.InspectorMailItem == null)
 						newMail.Display(Missing.Value);
-					Marshal.ReleaseComObject(newMail);
+					Utils.ReleaseComObject(newMail);
 				}
 			}
 		}
@@ -112,10 +112,10 @@ namespace SmartContacts
 					// The task is assigned after the recipients are added.
 					newTask.Assign();
 					recipients.ResolveAll();
-					Marshal.ReleaseComObject(recipients);
+					Utils.ReleaseComObject(recipients);
 				}
 				newTask.Display(Missing.Value);
-				Marshal.ReleaseComObject(newTask);
+				Utils.ReleaseComObject(newTask);
 			}
 		}
 
@@ -139,10 +139,10 @@ namespace SmartContacts
 						}
 					}
 					recipients.ResolveAll();
-					Marshal.ReleaseComObject(recipients);
+					Utils.ReleaseComObject(recipients);
 				}
 				newMeeting.Display(Missing.Value);
-				Marshal.ReleaseComObject(newMeeting);
+				Utils.ReleaseComObject(newMeeting);
 			}
 		}
 

@@ -530,7 +530,7 @@ namespace SmartContacts
                         {
                             Utils.Log("Dictionary add recipient " + ex.ToString());
                         }                        
-                        Marshal.ReleaseComObject(recipient);
+                        Utils.ReleaseComObject(recipient);
                     }
                 }
 
@@ -543,7 +543,7 @@ namespace SmartContacts
 
                 recipients.ResolveAll();
 
-                Marshal.ReleaseComObject(recipients);
+                Utils.ReleaseComObject(recipients);
             }
             else
             {

@@ -132,7 +132,7 @@ namespace SmartContacts
                 contactItem.Save();
                 // EntryID is read after Save, when Outlook has stored the new item.
                 string entryId = contactItem.EntryID;
-                Marshal.ReleaseComObject(contactItem);
+                Utils.ReleaseComObject(contactItem);
                 return entryId;
             }
             return null;
@@ -206,10 +206,10 @@ namespace SmartContacts
                         }
                         if (recipient != null)
                         {
-                            Marshal.ReleaseComObject(recipient);
+                            Utils.ReleaseComObject(recipient);
                         }
                     }
-                    Marshal.ReleaseComObject(recipients);
+                    Utils.ReleaseComObject(recipients);
                 }
             }
         }
@@ -576,9 +576,9 @@ namespace SmartContacts
                             if (theRootFolder != null)
                             {
                                 allCount += CountMailFolder(theRootFolder);
-                                Marshal.ReleaseComObject(theRootFolder);
+                                Utils.ReleaseComObject(theRootFolder);
                             }
-                            Marshal.ReleaseComObject(store);
+                            Utils.ReleaseComObject(store);
                         }
                     }
                     catch (Exception ex)
@@ -586,7 +586,7 @@ namespace SmartContacts
                         Utils.Log("CountSentMails exception: " + ex.Message);
                     }
                 }
-                Marshal.ReleaseComObject(stores);
+                Utils.ReleaseComObject(stores);
             }
             return allCount;
         }
@@ -787,11 +787,11 @@ namespace SmartContacts
                     {
                         if (folder != null)
                         {
-                            Marshal.ReleaseComObject(folder);
+                            Utils.ReleaseComObject(folder);
                         }
                     }
                 }
-                Marshal.ReleaseComObject(stores);
+                Utils.ReleaseComObject(stores);
             }
         }
 
@@ -832,9 +832,9 @@ namespace SmartContacts
                             if (theRootFolder != null)
                             {
                                 MailFolderToDataTable(theRootFolder, progressInc);
-                                Marshal.ReleaseComObject(theRootFolder);
+                                Utils.ReleaseComObject(theRootFolder);
                             }
-                            Marshal.ReleaseComObject(store);
+                            Utils.ReleaseComObject(store);
                         }
                     }
                     catch (Exception ex)
@@ -842,7 +842,7 @@ namespace SmartContacts
                         Utils.Log("ReadSentMails, exception in for" + ex.Message);
                     }
                 }
-                Marshal.ReleaseComObject(stores);
+                Utils.ReleaseComObject(stores);
                 Utils.Log("Process Outbound mails total: " + timer.ElapsedMilliseconds + "ms");
             }
         }
@@ -882,7 +882,7 @@ namespace SmartContacts
                 if (String.IsNullOrEmpty(contactItem.Email3Address) && String.IsNullOrEmpty(contactItem.Email2Address) && String.IsNullOrEmpty(contactItem.Email1Address))
                     _emailDataTable.Rows.Add(null, contactItem.EntryID, contactItem.FirstName, contactItem.LastName, contactItem.CompanyName, null, null, DateTime.MinValue, 0, 0d);
                 // The item is released here, so callers must not use it afterwards.
-                Marshal.ReleaseComObject(contactItem);
+                Utils.ReleaseComObject(contactItem);
             }
         }
 
@@ -911,12 +911,12 @@ namespace SmartContacts
                         if (folder != null)
                         {
                             count += CountMailFolder(folder);
-                            Marshal.ReleaseComObject(folder);
+                            Utils.ReleaseComObject(folder);
                         }
                     }
-                    Marshal.ReleaseComObject(resultItems);
+                    Utils.ReleaseComObject(resultItems);
                 }
-                Marshal.ReleaseComObject(items);
+                Utils.ReleaseComObject(items);
             }
             return count;
         }
@@ -1023,26 +1023,26 @@ namespace SmartContacts
                                                 ContactItem contact = (ContactItem) sObj;
                                                 ContactItemToDataTable(contact);
                                                 progressInc();
-                                                Marshal.ReleaseComObject(sObj);
+                                                Utils.ReleaseComObject(sObj);
                                             }
                                         }
-                                        Marshal.ReleaseComObject(items);
+                                        Utils.ReleaseComObject(items);
                                     }
                                     IterContactFolders(subFolder, progressInc);
                             }
                             if (subFolder != null)
                             {
-                                Marshal.ReleaseComObject(subFolder);
+                                Utils.ReleaseComObject(subFolder);
                             }
                         }
-                        Marshal.ReleaseComObject(subFolders);
+                        Utils.ReleaseComObject(subFolders);
                     }
                 }
                 catch (Exception ex)
                 {
                     Utils.Log(ex);
                 }
-                Marshal.ReleaseComObject(folder);
+                Utils.ReleaseComObject(folder);
             }
         }
 
@@ -1076,7 +1076,7 @@ namespace SmartContacts
                                 UpdateDataTableRecords(mail);
                                 progressInc();
                             }
-                            Marshal.ReleaseComObject(mail);
+                            Utils.ReleaseComObject(mail);
                         }
                     }
                     for (int i = 1; i <= theRootFolder.Folders.Count; i++)
@@ -1085,12 +1085,12 @@ namespace SmartContacts
                         if (folder != null)
                         {
                             MailFolderToDataTable(folder, progressInc);
-                            Marshal.ReleaseComObject(folder);
+                            Utils.ReleaseComObject(folder);
                         }
                     }
-                    Marshal.ReleaseComObject(resultItems);
+                    Utils.ReleaseComObject(resultItems);
                 }
-                Marshal.ReleaseComObject(items);
+                Utils.ReleaseComObject(items);
             }
         }
 
@@ -1148,9 +1148,9 @@ namespace SmartContacts
                     list.Add(account.SmtpAddress.ToLower());
                 }
 
-                Marshal.ReleaseComObject(account);
+                Utils.ReleaseComObject(account);
             }
-            Marshal.ReleaseComObject(accounts);
+            Utils.ReleaseComObject(accounts);
 
             return list;
         }
@@ -1211,11 +1211,11 @@ namespace SmartContacts
                 }
                 if (recipient != null)
                 {
-                    Marshal.ReleaseComObject(recipient);
+                    Utils.ReleaseComObject(recipient);
                 }
             }
-            Marshal.ReleaseComObject(recipients);
-            Marshal.ReleaseComObject(mail);
+            Utils.ReleaseComObject(recipients);
+            Utils.ReleaseComObject(mail);
         }
 
         private void UpdateEmail(string email, long id, short field)
@@ -1285,9 +1285,9 @@ namespace SmartContacts
                 if (contactItems != null)
                 {
                     contactsCount = contactItems.Count;
-                    Marshal.ReleaseComObject(contactItems);
+                    Utils.ReleaseComObject(contactItems);
                 }
-                Marshal.ReleaseComObject(folder);
+                Utils.ReleaseComObject(folder);
             }
             return contactsCount;
         }

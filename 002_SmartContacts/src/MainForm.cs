@@ -148,7 +148,7 @@ namespace SmartContacts
             }
             if (currentItem != null)
             {
-                Marshal.ReleaseComObject(currentItem);
+                Utils.ReleaseComObject(currentItem);
                 currentItem = null;
             }
         }

@@ -233,12 +233,12 @@ namespace SmartContacts
                                             r.Resolve();
                                             recips.Remove(r.Index);
                                         }
-                                        Marshal.ReleaseComObject(rp);
+                                        Utils.ReleaseComObject(rp);
                                     }
                                     else
                                     {
                                         recips.Remove(rp.Index);
-                                        Marshal.ReleaseComObject(rp);
+                                        Utils.ReleaseComObject(rp);
                                     }
                                     break;
                                 }
@@ -262,10 +262,10 @@ namespace SmartContacts
                                     break;
                             }
                             r.Resolve();
-                            Marshal.ReleaseComObject(r);
+                            Utils.ReleaseComObject(r);
                         }
                         recips.ResolveAll();
-                        Marshal.ReleaseComObject(recips);
+                        Utils.ReleaseComObject(recips);
                     }
                 }
             }
@@ -582,12 +582,12 @@ namespace SmartContacts
                             {
                                 if (rp.Resolved && rp.Address.ToLowerInvariant() == emailAddress.ToLowerInvariant())
                                 {
-                                    Marshal.ReleaseComObject(rp);
+                                    Utils.ReleaseComObject(rp);
                                     return true;
                                 }
                             }
                         }
-                        Marshal.ReleaseComObject(recips);
+                        Utils.ReleaseComObject(recips);
                     }
                 }
             }
@@ -665,20 +665,20 @@ namespace SmartContacts
 
                                         recips.Remove(recip.Index);
                                     }
-                                    Marshal.ReleaseComObject(recip);
+                                    Utils.ReleaseComObject(recip);
                                 }
                                 foreach (KeyValuePair<int, KeyValuePair<string, int>> item2 in changeDetails)
                                 {
                                     Recipient recipient = recips.Add(item2.Value.Key);
                                     recipient.Type = item2.Value.Value;
                                     recipient.Resolve();
-                                    Marshal.ReleaseComObject(recipient);
+                                    Utils.ReleaseComObject(recipient);
                                 }
-                                Marshal.ReleaseComObject(recips);
+                                Utils.ReleaseComObject(recips);
                             }
-                            Marshal.ReleaseComObject(inspectorMailItem);
+                            Utils.ReleaseComObject(inspectorMailItem);
                         }
-                        Marshal.ReleaseComObject(inspector);
+                        Utils.ReleaseComObject(inspector);
                     }
                 }
             }
@@ -731,7 +731,6 @@ namespace SmartContacts
                     // EntryId. The temporary item reference is dropped before the inspector opens.
                     if (!contact.HasContactItem)
                     {
-                        AddinModule.CurrentInstance.ContactController.ContactSaveToOutlook(contact);
                         contact.EntryId = AddinModule.CurrentInstance.ContactController.ContactSaveToOutlook(contact);
                         AddinModule.CurrentInstance.ContactController.ContactUpdate(contact.ContactItem, contact.ContactId);
                         contact.ContactItem = null;
@@ -760,7 +759,7 @@ namespace SmartContacts
                 {
                     // Unfavouriting clears whichever address field is marked (EmailField.Any).
                     // Favouriting marks the field of the contact's current address.
-                    if (contact.FavoriteEmailField != Contact.EmailField.None)
+                    if (contact.FavoriteEmailField != Contact.EmailField.Email0)
                     {
                         contact.SetFavoriteEmail(Contact.EmailField.Any, ContactController.EmailFavoriteState.Unfavorite);
                     }
@@ -860,7 +859,7 @@ namespace SmartContacts
 
                     sendMessageBarButtonItem.Enabled = (contact.HasIM);
 
-                    if (contact.FavoriteEmailField != Contact.EmailField.None)
+                    if (contact.FavoriteEmailField != Contact.EmailField.Email0)
                     {
                         favoriteBarButtonItem.Caption = "Remove from Favorites";
                     }
@@ -1203,10 +1202,10 @@ namespace SmartContacts
                                             }
                                         }
                                     }
-                                    Marshal.ReleaseComObject(rp);
+                                    Utils.ReleaseComObject(rp);
                                 }
                             }
-                            Marshal.ReleaseComObject(recips);
+                            Utils.ReleaseComObject(recips);
                         }
                     }
                     catch (System.Exception ex)

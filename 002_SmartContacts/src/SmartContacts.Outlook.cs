@@ -22,7 +22,7 @@ namespace SmartContacts
 			{
 				// Release the added item's COM reference once the controller has used it; the item
 				// must not be used after this.
-				Marshal.ReleaseComObject(item);
+				Utils.ReleaseComObject(item);
 			}
 		}
 

@@ -101,6 +101,22 @@ namespace SmartContacts
             AddinExpress.OL.Log.AddMessage(message);
         }
 
+        internal static T As<T>(this object obj)
+        {
+            return (T)obj;
+        }
+
+        /// <summary>
+        /// Releases a host object only when it is a COM object; anything else is left to the GC.
+        /// </summary>
+        internal static void ReleaseComObject(object obj)
+        {
+            if (obj != null && Marshal.IsComObject(obj))
+            {
+                Marshal.ReleaseComObject(obj);
+            }
+        }
+
         /// <summary>
         /// Returns the SMTP address of a recipient. It returns an empty string when the recipient
         /// is null, when it has no address entry, or when any step throws; the exception message is
@@ -145,7 +161,7 @@ namespace SmartContacts
                         }
                         finally
                         {
-                            Marshal.ReleaseComObject(userAddressEntry);
+                            Utils.ReleaseComObject(userAddressEntry);
                         }
                     }
                 }
@@ -312,7 +328,7 @@ namespace SmartContacts
                     {
                         // Released in finally, so the ExchangeUser object is freed even when the
                         // property read throws.
-                        Marshal.ReleaseComObject(exchObj);
+                        Utils.ReleaseComObject(exchObj);
                     }
                 }
             }
@@ -443,7 +459,7 @@ namespace SmartContacts
                 finally
                 {
                     // Releases the runtime wrapper returned by GetAddrBook.
-                    Marshal.ReleaseComObject(addressBook);
+                    Utils.ReleaseComObject(addressBook);
                 }
             }
             return address;
@@ -499,7 +515,7 @@ namespace SmartContacts
                             }
                             finally
                             {
-                                Marshal.ReleaseComObject(sessionObj);
+                                Utils.ReleaseComObject(sessionObj);
                             }
                         }
                     }

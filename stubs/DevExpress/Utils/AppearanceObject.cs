@@ -28,6 +28,7 @@ namespace DevExpress.Utils
         private Color backColor = Color.Empty;
         private Color foreColor = Color.Empty;
         private Font font;
+        private readonly System.Windows.Forms.Control owner;
 
         public AppearanceObject()
         {
@@ -35,26 +36,34 @@ namespace DevExpress.Utils
             TextOptions = new TextOptions();
         }
 
+        // The appearance of an editor: its colours and font are also set on that control.
+        internal AppearanceObject(System.Windows.Forms.Control owner)
+            : this()
+        {
+            this.owner = owner;
+        }
+
         public AppearanceOptions Options { get; private set; }
         public TextOptions TextOptions { get; private set; }
         public Color BorderColor { get; set; }
+        public Color BackColor2 { get; set; }
 
         public Color BackColor
         {
             get { return backColor; }
-            set { backColor = value; Options.UseBackColor = true; }
+            set { backColor = value; Options.UseBackColor = true; if (owner != null) owner.BackColor = value; }
         }
 
         public Color ForeColor
         {
             get { return foreColor; }
-            set { foreColor = value; Options.UseForeColor = true; }
+            set { foreColor = value; Options.UseForeColor = true; if (owner != null) owner.ForeColor = value; }
         }
 
         public Font Font
         {
             get { return font ?? System.Windows.Forms.Control.DefaultFont; }
-            set { font = value; Options.UseFont = true; }
+            set { font = value; Options.UseFont = true; if (owner != null) owner.Font = value; }
         }
 
         public void Assign(AppearanceObject source)
