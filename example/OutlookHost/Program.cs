@@ -17,8 +17,10 @@ namespace OutlookHost
         {
             string mailbox = args.Length > 0 ? args[0] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mailbox.txt");
             OutlookApplication app = OutlookApplication.Load(mailbox);
-            IDTExtensibility2 connect = Start(app);
+            // As in the mail client, the main window is up before the add-ins' startup completes.
             Explorer explorer = app.OpenExplorer();
+            explorer.Window.Show();
+            IDTExtensibility2 connect = Start(app);
             System.Windows.Forms.Application.Run(explorer.Window);
             Stop(app, connect);
         }

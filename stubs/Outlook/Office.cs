@@ -9,10 +9,6 @@ namespace Microsoft.Office.Core
         msoLanguageIDUI = 2
     }
 
-    public interface IRibbonControl
-    {
-    }
-
     public class LanguageSettings
     {
         internal LanguageSettings()
