@@ -600,8 +600,8 @@ namespace SmartContacts
             var cmd = AddinModule.CurrentInstance.SqLiteConnection.CreateCommand();
 
             StringBuilder sb = new StringBuilder();
-            sb.Append("DROP TABLE IF EXISTS contacts;");
             sb.Append("DROP TABLE IF EXISTS emails;");
+            sb.Append("DROP TABLE IF EXISTS contacts;");
             sb.Append("DROP VIEW IF EXISTS contacts_view;");
             sb.Append("DROP INDEX IF EXISTS emails_contact_index;");
             sb.Append("DROP INDEX IF EXISTS emails_le_index;");
@@ -624,7 +624,7 @@ namespace SmartContacts
                             "last_email DATETIME," +
                             "rating DOUBLE," +
                             "favorite BOOLEAN, " +
-                            "FOREIGN KEY(contact) REFERENCES emails(id)" +
+                            "FOREIGN KEY(contact) REFERENCES contacts(id)" +
                             ");");
             // The view flattens up to one address per field 1–3 into email1..email3. Rows with
             // another field value never appear in it.

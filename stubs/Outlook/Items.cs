@@ -64,6 +64,17 @@ namespace Microsoft.Office.Interop.Outlook
                 Folder.Remove(this);
             }
         }
+
+        // Files the item (saved or not) in the folder: ItemRemove in its old folder, ItemAdd in the new one.
+        public object Move(MAPIFolder DestFldr)
+        {
+            if (Folder != null)
+            {
+                Folder.Remove(this);
+            }
+            DestFldr.Add(this);
+            return this;
+        }
     }
 
     public class MailItem : OutlookItem

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Threading;
 
 namespace Microsoft.Office.Interop.Outlook
 {
@@ -214,11 +215,18 @@ namespace Microsoft.Office.Interop.Outlook
             return result;
         }
 
+        // Like the host's, raised from the message loop once the call that filed the item has returned (at once on a thread without one).
         internal void OnItemAdd(object item)
         {
-            if (ItemAdd != null)
+            ItemsEvents_ItemAddEventHandler handler = ItemAdd;
+            SynchronizationContext loop = SynchronizationContext.Current;
+            if (handler != null && loop != null)
             {
-                ItemAdd(item);
+                loop.Post(state => handler(item), null);
+            }
+            else if (handler != null)
+            {
+                handler(item);
             }
         }
 

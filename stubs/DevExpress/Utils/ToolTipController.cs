@@ -97,6 +97,14 @@ namespace DevExpress.Utils
             control.MouseMove += (s, e) => Track(control, e.Location);
             control.MouseLeave += (s, e) => Hide();
             control.MouseDown += (s, e) => Hide();
+            // A pending or shown tooltip of a control that goes away is dropped with it.
+            control.Disposed += (s, e) =>
+            {
+                if (client == control || shownOn == control)
+                {
+                    Hide();
+                }
+            };
         }
 
         // A shown tooltip stays while the pointer asks for the same one; else the next shows after InitialDelay.
