@@ -12,7 +12,7 @@ case "$1" in
     # Each run gets its own home, so the registry and application-data folder are not shared.
     home=$(mktemp -d)
     set +e
-    HOME=$home XDG_CONFIG_HOME=$home/.config mono "$runner" "$out/SmartContacts.Tests.dll" -parallel none -noappdomain -xml "$home/results.xml"
+    HOME=$home XDG_CONFIG_HOME=$home/.config timeout 1200 mono "$runner" "$out/SmartContacts.Tests.dll" -parallel none -noappdomain -xml "$home/results.xml"
     rc=$?
     set -e
     total=$(grep -o 'total="[0-9]*"' "$home/results.xml" | head -1 | grep -o '[0-9]*')

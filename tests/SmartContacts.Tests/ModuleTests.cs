@@ -1,11 +1,9 @@
 // The module's jobs, driven through the host's own events as the framework forwards them, and the skin library.
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using AddinExpress.MSO;
 using AddinExpress.OL;
@@ -22,49 +20,9 @@ namespace SmartContacts.Tests
 {
     public class ModuleTests
     {
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
-        private static object Sql(string sql, params object[] args)
-        {
-            return Host.Run(() =>
-            {
-                using (var cmd = new SQLiteCommand(sql, Host.Module.SqLiteConnection))
-                {
-                    for (int i = 0; i < args.Length; i++)
-                    {
-                        cmd.Parameters.AddWithValue("@" + i, args[i]);
-                    }
-                    return cmd.ExecuteScalar();
-                }
-            });
-        }
-
         private static MAPIFolder ContactsFolder
         {
             get { return Host.App.Session.GetDefaultFolder(OlDefaultFolders.olFolderContacts); }
-        }
-
-        // A new contact, saved (into the default Contacts folder) or moved into the given folder.
-        private static ContactItem NewContact(string first, string email, MAPIFolder folder = null)
-        {
-            return Host.Run(() =>
-            {
-                var contact = (ContactItem)Host.App.CreateItem(OlItemType.olContactItem);
-                contact.FirstName = first;
-                contact.LastName = "Module";
-                contact.Email1Address = email;
-                if (folder == null) contact.Save();
-                else contact.Move(folder);
-                return contact;
-            });
         }
 
         private static void Send(params string[] to)
@@ -80,7 +38,7 @@ namespace SmartContacts.Tests
 
         private static string FirstNameOf(string entryId)
         {
-            return Sql("SELECT first_name FROM contacts WHERE entry_id=@0", entryId) as string;
+            return Host.Scalar("SELECT first_name FROM contacts WHERE entry_id=@0", entryId) as string;
         }
 
         private static IEnumerable<Contact> Rows(IEnumerable<TreeListNode> nodes)
@@ -88,20 +46,10 @@ namespace SmartContacts.Tests
             return nodes.SelectMany(n => (n.Tag is Contact ? new[] { (Contact)n.Tag } : new Contact[0]).Concat(Rows(n.Nodes)));
         }
 
-        private static TreeList Tree(Host.Pane pane)
-        {
-            return Field<TreeList>(pane.Form.SearchControlPane, "treeList");
-        }
-
         // The explorer window's toolbar, where the framework places the ribbon and command bar buttons.
         private static ToolStrip Toolbar()
         {
             return Host.Explorer.Window.Controls.OfType<ToolStrip>().Single(s => s.Dock == DockStyle.Top);
-        }
-
-        private static AboutForm[] OpenAboutForms()
-        {
-            return System.Windows.Forms.Application.OpenForms.OfType<AboutForm>().Where(f => f.Visible).ToArray();
         }
 
         [Fact]
@@ -111,19 +59,19 @@ namespace SmartContacts.Tests
             Host.Run(() =>
             {
                 AddinModule module = Host.Module;
-                Assert.False(Field<ADXOlFormsCollectionItem>(module, "ExplorerCollectionItem").Enabled);
-                Assert.False(Field<ADXOlFormsCollectionItem>(module, "InspectorCollectionItem").Enabled);
+                Assert.False(Host.Field<ADXOlFormsCollectionItem>(module, "ExplorerCollectionItem").Enabled);
+                Assert.False(Host.Field<ADXOlFormsCollectionItem>(module, "InspectorCollectionItem").Enabled);
                 Assert.Empty(Host.Explorer.Window.Controls.OfType<MainForm>());
-                Assert.False(Field<ADXRibbonButton>(module, "ShowHideRibbonButton").ToggleButton);
+                Assert.False(Host.Field<ADXRibbonButton>(module, "ShowHideRibbonButton").ToggleButton);
                 // A ribbon host (version 16) does not show the old command bar button.
-                string tag = Field<ADXCommandBarButton>(module, "AppCommandBarButton").ControlTag;
+                string tag = Host.Field<ADXCommandBarButton>(module, "AppCommandBarButton").ControlTag;
                 Assert.False(Toolbar().Items[tag].Available);
                 Assert.Single(Host.StartForms.OfType<AboutForm>());
             });
             MAPIFolder team = Host.Run(() => ContactsFolder.Folders[1]);
             Assert.Equal("Team", team.Name);
-            string first = Unique("Sub");
-            ContactItem contact = NewContact(first, first + "@team.example", team);
+            string first = Host.Unique("Sub");
+            ContactItem contact = Host.SaveContact(first, "Module", first + "@team.example", folder: team);
             Assert.Equal(first, FirstNameOf(contact.EntryID));
         }
 
@@ -131,18 +79,18 @@ namespace SmartContacts.Tests
         public void RibbonButtonShowsAboutAndKeepsPaneOff()
         {
             Host.EnsureDatabase();
-            string id = Host.Run(() => Field<ADXRibbonButton>(Host.Module, "ShowHideRibbonButton").Id);
+            string id = Host.Run(() => Host.Field<ADXRibbonButton>(Host.Module, "ShowHideRibbonButton").Id);
             ToolStripItem button = Host.Run(() => Toolbar().Items[id]);
             bool visible = Host.Run(() => Config.AddinVisible);
             for (int click = 1; click <= 2; click++)
             {
-                AboutForm[] before = Host.Run(() => OpenAboutForms());
+                AboutForm[] before = Host.AboutForms();
                 Host.Run(() => button.PerformClick());
                 Host.Run(() =>
                 {
-                    Assert.False(Field<ADXOlFormsCollectionItem>(Host.Module, "ExplorerCollectionItem").Enabled);
+                    Assert.False(Host.Field<ADXOlFormsCollectionItem>(Host.Module, "ExplorerCollectionItem").Enabled);
                     Assert.Empty(Host.Explorer.Window.Controls.OfType<MainForm>());
-                    Assert.Contains(OpenAboutForms(), f => !before.Contains(f));
+                    Assert.Contains(Host.AboutForms(), f => !before.Contains(f));
                     // Each click flips the stored visibility, so two clicks leave it as it was.
                     Assert.Equal(click == 1 ? !visible : visible, Config.AddinVisible);
                 });
@@ -153,26 +101,26 @@ namespace SmartContacts.Tests
         public void SentMailRaisesKnownAddressAndAddsUnknown()
         {
             Host.EnsureDatabase();
-            string known = Unique("known") + "@mod.example", unknown = Unique("new") + "@mod.example";
-            NewContact("Known", known);
-            long countBefore = Convert.ToInt64(Sql("SELECT mail_count FROM emails WHERE email=@0", known));
-            double ratingBefore = Convert.ToDouble(Sql("SELECT rating FROM emails WHERE email=@0", known));
+            string known = Host.Unique("known") + "@mod.example", unknown = Host.Unique("new") + "@mod.example";
+            Host.SaveContact("Known", "Module", known);
+            long countBefore = Convert.ToInt64(Host.Scalar("SELECT mail_count FROM emails WHERE email=@0", known));
+            double ratingBefore = Convert.ToDouble(Host.Scalar("SELECT rating FROM emails WHERE email=@0", known));
             Send("Known Module <" + known + ">", "Una New <" + unknown + ">");
-            Assert.Equal(countBefore + 1, Convert.ToInt64(Sql("SELECT mail_count FROM emails WHERE email=@0", known)));
-            Assert.True(Convert.ToDouble(Sql("SELECT rating FROM emails WHERE email=@0", known)) > ratingBefore);
-            Assert.Equal(1L, Convert.ToInt64(Sql("SELECT mail_count FROM emails WHERE email=@0", unknown)));
-            Assert.Equal("Una New", Sql("SELECT first_name FROM contacts_view WHERE email1=@0", unknown));
+            Assert.Equal(countBefore + 1, Convert.ToInt64(Host.Scalar("SELECT mail_count FROM emails WHERE email=@0", known)));
+            Assert.True(Convert.ToDouble(Host.Scalar("SELECT rating FROM emails WHERE email=@0", known)) > ratingBefore);
+            Assert.Equal(1L, Convert.ToInt64(Host.Scalar("SELECT mail_count FROM emails WHERE email=@0", unknown)));
+            Assert.Equal("Una New", Host.Scalar("SELECT first_name FROM contacts_view WHERE email1=@0", unknown));
         }
 
         [Fact]
         public void ContactSavedChangedAndRemoved()
         {
             Host.EnsureDatabase();
-            string first = Unique("Saved"), email = first + "@mod.example";
-            ContactItem contact = NewContact(first, email);
+            string first = Host.Unique("Saved"), email = first + "@mod.example";
+            ContactItem contact = Host.SaveContact(first, "Module", email);
             Assert.Equal(first, FirstNameOf(contact.EntryID));
 
-            string changed = Unique("Changed"), newEmail = changed + "@mod.example";
+            string changed = Host.Unique("Changed"), newEmail = changed + "@mod.example";
             Host.Run(() =>
             {
                 contact.FirstName = changed;
@@ -180,18 +128,18 @@ namespace SmartContacts.Tests
                 contact.Save();
             });
             Assert.Equal(changed, FirstNameOf(contact.EntryID));
-            Assert.Equal(newEmail, Sql("SELECT email1 FROM contacts_view WHERE entry_id=@0", contact.EntryID));
+            Assert.Equal(newEmail, Host.Scalar("SELECT email1 FROM contacts_view WHERE entry_id=@0", contact.EntryID));
 
             // Mailed now, the contact heads Recent in the pane; a name changed behind the pane shows after the removal.
             Send(newEmail);
             using (var pane = Host.OpenPane())
             {
-                Assert.Contains(Host.Run(() => Rows(Tree(pane).Nodes).ToArray()), c => c.FirstName == changed);
-                string renamed = Unique("Renamed");
-                Sql("UPDATE contacts SET first_name=@1 WHERE entry_id=@0", contact.EntryID, renamed);
-                Assert.DoesNotContain(Host.Run(() => Rows(Tree(pane).Nodes).ToArray()), c => c.FirstName == renamed);
+                Assert.Contains(Host.Run(() => Rows(Host.Tree(pane).Nodes).ToArray()), c => c.FirstName == changed);
+                string renamed = Host.Unique("Renamed");
+                Host.Scalar("UPDATE contacts SET first_name=@1 WHERE entry_id=@0", contact.EntryID, renamed);
+                Assert.DoesNotContain(Host.Run(() => Rows(Host.Tree(pane).Nodes).ToArray()), c => c.FirstName == renamed);
                 Host.Run(() => contact.Delete());
-                Assert.Contains(Host.Run(() => Rows(Tree(pane).Nodes).ToArray()), c => c.FirstName == renamed);
+                Assert.Contains(Host.Run(() => Rows(Host.Tree(pane).Nodes).ToArray()), c => c.FirstName == renamed);
             }
         }
 
@@ -200,8 +148,8 @@ namespace SmartContacts.Tests
         public void ChangedContactAddressRewritesOpenMail()
         {
             Host.EnsureDatabase();
-            string first = Unique("Rcpt"), old = first + "@old.example", renewed = first + "@new.example";
-            ContactItem contact = NewContact(first, old);
+            string first = Host.Unique("Rcpt"), old = first + "@old.example", renewed = first + "@new.example";
+            ContactItem contact = Host.SaveContact(first, "Module", old);
             MailItem mail = Host.Run(() =>
             {
                 var m = (MailItem)Host.App.CreateItem(OlItemType.olMailItem);
@@ -229,9 +177,9 @@ namespace SmartContacts.Tests
         public void NewContactFolderIsWatched()
         {
             Host.EnsureDatabase();
-            MAPIFolder folder = Host.Run(() => ContactsFolder.Folders.Add(Unique("Folder"), OlDefaultFolders.olFolderContacts));
-            string first = Unique("InNew");
-            ContactItem contact = NewContact(first, first + "@mod.example", folder);
+            MAPIFolder folder = Host.Run(() => ContactsFolder.Folders.Add(Host.Unique("Folder"), OlDefaultFolders.olFolderContacts));
+            string first = Host.Unique("InNew");
+            ContactItem contact = Host.SaveContact(first, "Module", first + "@mod.example", folder: folder);
             Assert.Equal(first, FirstNameOf(contact.EntryID));
         }
 
@@ -239,12 +187,12 @@ namespace SmartContacts.Tests
         public void SyncStartReRates()
         {
             Host.EnsureDatabase();
-            string address = Unique("sync") + "@mod.example";
+            string address = Host.Unique("sync") + "@mod.example";
             Send(address);
-            double atSend = Convert.ToDouble(Sql("SELECT rating FROM emails WHERE email=@0", address));
-            Sql("UPDATE emails SET last_email=@1 WHERE email=@0", address, DateTime.Now.AddDays(-30));
+            double atSend = Convert.ToDouble(Host.Scalar("SELECT rating FROM emails WHERE email=@0", address));
+            Host.Scalar("UPDATE emails SET last_email=@1 WHERE email=@0", address, DateTime.Now.AddDays(-30));
             Host.Run(() => Host.App.StartSync());
-            Assert.True(Convert.ToDouble(Sql("SELECT rating FROM emails WHERE email=@0", address)) < atSend);
+            Assert.True(Convert.ToDouble(Host.Scalar("SELECT rating FROM emails WHERE email=@0", address)) < atSend);
         }
 
         [Fact]
@@ -260,7 +208,7 @@ namespace SmartContacts.Tests
         public void InlineReplyPutsPaneInComposeMode()
         {
             Host.EnsureDatabase();
-            string address = Unique("inline") + "@mod.example";
+            string address = Host.Unique("inline") + "@mod.example";
             Send("Ina Line <" + address + ">");
             using (var pane = Host.OpenPane())
             {
@@ -270,13 +218,12 @@ namespace SmartContacts.Tests
                 // In compose mode a press on a contact row adds it to the reply.
                 Host.Run(() =>
                 {
-                    TreeList tree = Tree(pane);
+                    TreeList tree = Host.Tree(pane);
                     Point p = Enumerable.Range(0, tree.Height).Select(y => new Point(tree.Width / 2, y))
                         .First(q => tree.CalcHitInfo(q).Node?.Tag is Contact c && c.FirstName == "Ina Line");
                     Point pointer = Cursor.Position;
                     Cursor.Position = tree.PointToScreen(p);
-                    typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
+                    Host.Raise(tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
                     Cursor.Position = pointer;
                     Assert.Equal(address, mail.Recipients[1].Address);
                 });

@@ -18,29 +18,7 @@ namespace SmartContacts.Tests
     {
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        // A private field of the control (its designer's buttons, editors and trees).
-        private static T F<T>(object o, string name)
-        {
-            for (Type t = o.GetType(); ; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-                if (f != null) return (T)f.GetValue(o);
-            }
-        }
-
-        private static ContactController Db { get { return Host.Module.ContactController; } }
-
-        private static TreeList Tree(Control control) { return F<TreeList>(control, "treeList"); }
-
-        // Raises a control's own event method (OnClick, OnMouseDown ...), as a user's gesture does.
-        private static void Raise(Control c, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, Any, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
-        }
-
-        private static void Click(object o, string name) { Raise(F<Control>(o, name), "OnClick", EventArgs.Empty); }
-
-        private static Control Center(MainForm form) { return F<Control>(form, "centerPanel").Controls.Cast<Control>().Single(); }
+        private static void Click(object o, string name) { Host.Raise(Host.Field<Control>(o, name), "OnClick", EventArgs.Empty); }
 
         // The middle of the node's row (of its cell in the given column), in tree coordinates.
         private static Point At(TreeList tree, TreeListNode node, int column = 0)
@@ -60,30 +38,12 @@ namespace SmartContacts.Tests
         {
             Cursor.Position = tree.PointToScreen(p);
             var e = new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0);
-            foreach (string method in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" }) Raise(tree, method, e);
-        }
-
-        private static string Unique(string prefix)
-        {
-            return prefix + new string(Guid.NewGuid().ToString("N").Where(char.IsLetter).Take(8).ToArray());
-        }
-
-        // A contact saved in the default contacts folder, which the add-in adds to its database.
-        private static ContactItem NewContact(string first, string last, string mail, string mail2 = null, string mobile = null, string company = null)
-        {
-            return Host.Run(() =>
-            {
-                var item = (ContactItem)Host.App.CreateItem(OlItemType.olContactItem);
-                item.FirstName = first; item.LastName = last; item.CompanyName = company;
-                item.Email1Address = mail; item.Email2Address = mail2; item.MobileTelephoneNumber = mobile;
-                item.Save();
-                return item;
-            });
+            foreach (string method in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" }) Host.Raise(tree, method, e);
         }
 
         private static void Type(SearchControl search, string text)
         {
-            Host.Run(() => F<Control>(search, "searchEdit").Text = text);
+            Host.Run(() => Host.Field<Control>(search, "searchEdit").Text = text);
         }
 
         // Types the word into the pane's search box and waits for the contact rows it finds.
@@ -92,23 +52,10 @@ namespace SmartContacts.Tests
             Type(search, word);
             for (int i = 0; ; i++)
             {
-                List<TreeListNode> nodes = Host.Run(() => Tree(search).Nodes.Where(n => n.Tag is Contact && ((Contact)n.Tag).FullName.StartsWith(word)).ToList());
+                List<TreeListNode> nodes = Host.Run(() => Host.Tree(search).Nodes.Where(n => n.Tag is Contact && ((Contact)n.Tag).FullName.StartsWith(word)).ToList());
                 if (nodes.Count >= rows || i == 100) return nodes;
                 System.Threading.Thread.Sleep(50);
             }
-        }
-
-        private static Inspector[] Inspectors()
-        {
-            return Host.Run(() => Enumerable.Range(1, Host.App.Inspectors.Count).Select(i => Host.App.Inspectors[i]).ToArray());
-        }
-
-        // Runs the action and returns the items of the inspectors it opened, closing them again.
-        private static List<object> Opened(System.Action action)
-        {
-            Inspector[] before = Inspectors();
-            Host.Run(action);
-            return Host.Run(() => Inspectors().Except(before).Select(i => { i.Window.Close(); return i.CurrentItem; }).ToList());
         }
 
         private static string[] Addresses(object item, OlMailRecipientType type = OlMailRecipientType.olTo)
@@ -126,20 +73,20 @@ namespace SmartContacts.Tests
         public void GroupActionsAddressTheSelectedContacts()
         {
             Host.EnsureDatabase();
-            string word = Unique("Grp");
+            string word = Host.Unique("Grp", lettersOnly: true);
             string[] both = { word + "1@group.example", word + "2@group.example" };
-            ContactItem a = NewContact(word, "One", both[0]), b = NewContact(word, "Two", both[1]);
+            ContactItem a = Host.SaveContact(word, "One", both[0]), b = Host.SaveContact(word, "Two", both[1]);
             using (var pane = Host.OpenPane())
             {
                 SearchControl search = Host.Run(() => pane.Form.SearchControlPane);
                 List<TreeListNode> nodes = Search(search, word, 2);
                 Host.Run(() => { foreach (TreeListNode n in nodes) n.Selected = true; });
-                Assert.True(Host.Run(() => F<Control>(search, "SelectionPanelControl").Visible));
+                Assert.True(Host.Run(() => Host.Field<Control>(search, "SelectionPanelControl").Visible));
 
-                Assert.Equal(both, Addresses((MailItem)Opened(() => Click(search, "groupNewMailButton")).Single()));
-                Assert.Equal(both, Addresses((AppointmentItem)Opened(() => Click(search, "groupMeetingButton")).Single()));
-                Assert.Equal(both, Addresses((TaskItem)Opened(() => Click(search, "groupTaskButton")).Single()));
-                Assert.Equal(new object[] { a, b }, Opened(() => Click(search, "groupEditButton")).OrderBy(c => c == b));
+                Assert.Equal(both, Addresses((MailItem)Host.Opened(() => Click(search, "groupNewMailButton")).Single()));
+                Assert.Equal(both, Addresses((AppointmentItem)Host.Opened(() => Click(search, "groupMeetingButton")).Single()));
+                Assert.Equal(both, Addresses((TaskItem)Host.Opened(() => Click(search, "groupTaskButton")).Single()));
+                Assert.Equal(new object[] { a, b }, Host.Opened(() => Click(search, "groupEditButton")).OrderBy(c => c == b));
                 Type(search, "");
             }
         }
@@ -155,18 +102,18 @@ namespace SmartContacts.Tests
         public void ComposeModeClicksAddMoveAndRemoveRecipients()
         {
             Host.EnsureDatabase();
-            string word = Unique("Cmp"), one = word + "1@compose.example", two = word + "2@compose.example";
-            NewContact(word, "One", one);
-            NewContact(word, "Two", two);
+            string word = Host.Unique("Cmp", lettersOnly: true), one = word + "1@compose.example", two = word + "2@compose.example";
+            Host.SaveContact(word, "One", one);
+            Host.SaveContact(word, "Two", two);
             using (Host.OpenPane())
             {
-                Inspector[] before = Inspectors();
+                Inspector[] before = Host.Inspectors();
                 var mail = Host.Run(() => (MailItem)Host.App.CreateItem(OlItemType.olMailItem));
                 Host.Run(() => mail.Display());
-                Inspector inspector = Inspectors().Except(before).Single();
+                Inspector inspector = Host.Inspectors().Except(before).Single();
                 SearchControl search = Host.Run(() => inspector.Window.Controls.OfType<MainForm>().Single().SearchControlPane);
                 List<TreeListNode> nodes = Search(search, word, 2);
-                TreeList tree = Tree(search);
+                TreeList tree = Host.Tree(search);
                 Action<string, OlMailRecipientType> click = (last, field) => Host.Run(() =>
                 {
                     Field(search, field);
@@ -199,10 +146,10 @@ namespace SmartContacts.Tests
             TreeListNode node = Search(search, word, 1)[0];
             return Host.Run(() =>
             {
-                TreeList tree = Tree(search);
+                TreeList tree = Host.Tree(search);
                 Press(tree, At(tree, node));
-                F<DevExpress.XtraBars.BarItem>(search, "contactInfoBarButtonItem").PerformClick();
-                return (ContactControl)Center(form);
+                Host.Field<DevExpress.XtraBars.BarItem>(search, "contactInfoBarButtonItem").PerformClick();
+                return (ContactControl)Host.Center(form);
             });
         }
 
@@ -210,21 +157,21 @@ namespace SmartContacts.Tests
         public void ContactCardShowsFieldsAndActs()
         {
             Host.EnsureDatabase();
-            string word = Unique("Card");
-            ContactItem item = NewContact(word, "Person", word + "@card.example", word + "@home.example", "+1 555 0199", "Acme");
-            long id = Host.Run(() => Db.ContactLoad(item.EntryID).ContactId);
+            string word = Host.Unique("Card", lettersOnly: true);
+            ContactItem item = Host.SaveContact(word, "Person", word + "@card.example", word + "@home.example", mobile: "+1 555 0199", company: "Acme");
+            long id = Host.Run(() => Host.Controller.ContactLoad(item.EntryID).ContactId);
             using (var pane = Host.OpenPane())
             {
                 ContactControl card = OpenCard(pane.Form, word);
-                TreeList tree = Tree(card);
+                TreeList tree = Host.Tree(card);
                 List<TreeListNode> rows = Host.Run(() => tree.Nodes.ToList());
-                Assert.Equal(word + " Person", Host.Run(() => F<Control>(card, "contactName").Text));
+                Assert.Equal(word + " Person", Host.Run(() => Host.Field<Control>(card, "contactName").Text));
                 Assert.Equal(new[] { "E-mail", "E-mail 2", "Mobile telephone number=+1 555 0199", "Company", "Company=Acme" },
                     Host.Run(() => rows.Concat(rows[3].Nodes).Select(Row).ToArray()));
 
                 // The star on the second address makes it the favourite, a second click clears it (each reloads the rows).
                 Func<TreeListNode> second = () => tree.Nodes.First(n => Row(n) == "E-mail 2");
-                Func<short> favourite = () => Host.Run(() => Db.GetFavoriteEmailField(id));
+                Func<short> favourite = () => Host.Run(() => Host.Controller.GetFavoriteEmailField(id));
                 Func<Point> star = () => Host.Run(() =>
                 {
                     tree.Refresh();
@@ -236,13 +183,13 @@ namespace SmartContacts.Tests
                 Host.Run(() => Press(tree, star()));
                 Assert.Equal(0, favourite());
 
-                var mail = (MailItem)Opened(() => Press(tree, At(tree, second()))).Single();
+                var mail = (MailItem)Host.Opened(() => Press(tree, At(tree, second()))).Single();
                 Assert.Equal(new[] { word + "@home.example" }, Addresses(mail));
                 Host.Run(() => Click(card, "callBtn"));
                 Assert.Same(item, Host.Run(() => Host.App.Session.DialledContacts.Last()));
-                Assert.Same(item, Opened(() => Click(card, "editBtn")).Single());
+                Assert.Same(item, Host.Opened(() => Click(card, "editBtn")).Single());
                 Host.Run(() => Click(card, "backButton"));
-                Assert.IsType<SearchControl>(Host.Run(() => Center(pane.Form)));
+                Assert.IsType<SearchControl>(Host.Run(() => Host.Center(pane.Form)));
 
                 card = OpenCard(pane.Form, word);
                 Host.Run(() =>
@@ -250,8 +197,8 @@ namespace SmartContacts.Tests
                     Host.AnswerNextDialog(f => f.DialogResult = DialogResult.OK);
                     Click(card, "contactDeliteBtn");
                 });
-                Assert.IsType<SearchControl>(Host.Run(() => Center(pane.Form)));
-                Assert.Equal(0, Host.Run(() => Db.ContactLoad(id).ContactId));
+                Assert.IsType<SearchControl>(Host.Run(() => Host.Center(pane.Form)));
+                Assert.Equal(0, Host.Run(() => Host.Controller.ContactLoad(id).ContactId));
                 Assert.Throws<System.Runtime.InteropServices.COMException>(() => Host.Run(() => Host.App.Session.GetItemFromID(item.EntryID)));
                 Type(Host.Run(() => pane.Form.SearchControlPane), "");
             }
@@ -261,23 +208,18 @@ namespace SmartContacts.Tests
         public void ContactCardAddsAContactKnownOnlyFromSentMail()
         {
             Host.EnsureDatabase();
-            string word = Unique("Add"), address = word + "@sent.example";
-            Host.Run(() =>
-            {
-                var sent = (MailItem)Host.App.CreateItem(OlItemType.olMailItem);
-                sent.To = word + " Sent <" + address + ">";
-                sent.Send();
-            });
+            string word = Host.Unique("Add", lettersOnly: true), address = word + "@sent.example";
+            Host.Send(word + " Sent <" + address + ">");
             using (var pane = Host.OpenPane())
             {
                 ContactControl card = OpenCard(pane.Form, word);
-                long id = Host.Run(() => Db.Find(word).Cast<Contact>().Single().ContactId);
-                Assert.True(Host.Run(() => F<Control>(card, "addBtn").Visible));
-                var added = (ContactItem)Opened(() => Click(card, "addBtn")).Single();
+                long id = Host.Run(() => Host.Controller.Find(word).Cast<Contact>().Single().ContactId);
+                Assert.True(Host.Run(() => Host.Field<Control>(card, "addBtn").Visible));
+                var added = (ContactItem)Host.Opened(() => Click(card, "addBtn")).Single();
                 Assert.Equal(address, Host.Run(() => added.Email1Address));
-                Assert.Equal(Host.Run(() => added.EntryID), Host.Run(() => Db.ContactLoad(id).EntryId));
-                Assert.True(Host.Run(() => F<Control>(card, "editBtn").Visible));
-                Assert.Equal(new[] { id }, Host.Run(() => Db.Find(word).Cast<Contact>().Select(c => c.ContactId).Distinct().ToArray()));
+                Assert.Equal(Host.Run(() => added.EntryID), Host.Run(() => Host.Controller.ContactLoad(id).EntryId));
+                Assert.True(Host.Run(() => Host.Field<Control>(card, "editBtn").Visible));
+                Assert.Equal(new[] { id }, Host.Run(() => Host.Controller.Find(word).Cast<Contact>().Select(c => c.ContactId).Distinct().ToArray()));
                 Type(Host.Run(() => pane.Form.SearchControlPane), "");
             }
         }
@@ -286,27 +228,27 @@ namespace SmartContacts.Tests
         public void MinimizeButtonCollapsesToTheMinimizedViewAndBack()
         {
             Host.EnsureDatabase();
-            ContactItem item = NewContact(Unique("Min"), "Fav", Unique("min") + "@min.example");
+            ContactItem item = Host.SaveContact(Host.Unique("Min", lettersOnly: true), "Fav", Host.Unique("min", lettersOnly: true) + "@min.example");
             Consts.ContactGroup view = Host.Run(() => Config.MinimizedView);
-            long id = Host.Run(() => Db.ContactLoad(item.EntryID).ContactId);
+            long id = Host.Run(() => Host.Controller.ContactLoad(item.EntryID).ContactId);
             try
             {
                 Host.Run(() =>
                 {
-                    Db.SetFavoriteEmail(id, 1, ContactController.EmailFavoriteState.Favorite);
+                    Host.Controller.SetFavoriteEmail(id, 1, ContactController.EmailFavoriteState.Favorite);
                     Config.MinimizedView = Consts.ContactGroup.Favorites;
                 });
                 using (var pane = Host.OpenPane())
                 {
                     Host.Run(() => Click(pane.Form, "minimizeButton"));
-                    var collapsed = Host.Run(() => Center(pane.Form)) as MinimizedControl;
-                    Assert.Equal(Host.Run(() => Db.Favorites().Cast<Contact>().Select(c => c.ContactId).ToArray()),
-                        Host.Run(() => Tree(collapsed).Nodes.Select(n => ((Contact)n.Tag).ContactId).ToArray()));
+                    var collapsed = Host.Run(() => Host.Center(pane.Form)) as MinimizedControl;
+                    Assert.Equal(Host.Run(() => Host.Controller.Favorites().Cast<Contact>().Select(c => c.ContactId).ToArray()),
+                        Host.Run(() => Host.Tree(collapsed).Nodes.Select(n => ((Contact)n.Tag).ContactId).ToArray()));
                     Assert.Equal(Host.Run(() => Utils.GetSizeFromDpiInt(Host.Module.DpiX, 74)), Host.Run(() => pane.Form.Width));
                     Assert.True(Host.Run(() => Config.MinimizedForm));
 
                     Host.Run(() => Click(pane.Form, "minimizeButton"));
-                    Assert.IsType<SearchControl>(Host.Run(() => Center(pane.Form)));
+                    Assert.IsType<SearchControl>(Host.Run(() => Host.Center(pane.Form)));
                     Assert.Equal(260, Host.Run(() => pane.Form.Width));
                     Assert.False(Host.Run(() => Config.MinimizedForm));
                 }
@@ -316,7 +258,7 @@ namespace SmartContacts.Tests
                 Host.Run(() =>
                 {
                     Config.MinimizedView = view;
-                    Db.SetFavoriteEmail(id, 1, ContactController.EmailFavoriteState.Unfavorite);
+                    Host.Controller.SetFavoriteEmail(id, 1, ContactController.EmailFavoriteState.Unfavorite);
                 });
             }
         }
@@ -345,23 +287,23 @@ namespace SmartContacts.Tests
                     });
                     dialog(f =>
                     {
-                        F<NumericUpDown>(f, "recentEdit").Value = 1;
-                        F<NumericUpDown>(f, "frequentEdit").Value = 2;
-                        F<NumericUpDown>(f, "favoritesEdit").Value = 3;
-                        F<CheckBox>(f, "pictureCheckBox").Checked = !picture;
-                        F<ComboBox>(f, "defaultActionComboBox").SelectedIndex = action ? 1 : 0;
-                        F<ComboBox>(f, "minimizedViewComboBox").SelectedIndex = 2;
+                        Host.Field<NumericUpDown>(f, "recentEdit").Value = 1;
+                        Host.Field<NumericUpDown>(f, "frequentEdit").Value = 2;
+                        Host.Field<NumericUpDown>(f, "favoritesEdit").Value = 3;
+                        Host.Field<CheckBox>(f, "pictureCheckBox").Checked = !picture;
+                        Host.Field<ComboBox>(f, "defaultActionComboBox").SelectedIndex = action ? 1 : 0;
+                        Host.Field<ComboBox>(f, "minimizedViewComboBox").SelectedIndex = 2;
                         Click(f, "okButton");
                     });
                     string saved = string.Join(" ", 1, 2, 3, !picture, !action, Consts.ContactGroup.Favorites);
                     Assert.Equal(saved, Settings());
                     // The pane was reloaded: its Recent group now holds one contact.
-                    Assert.Equal(1, Host.Run(() => Tree(pane.Form.SearchControlPane).Nodes.First(n => Equals(n.Tag, Consts.ContactGroup.Recent)).Nodes.Count));
+                    Assert.Equal(1, Host.Run(() => Host.Tree(pane.Form.SearchControlPane).Nodes.First(n => Equals(n.Tag, Consts.ContactGroup.Recent)).Nodes.Count));
 
                     dialog(f =>
                     {
-                        F<NumericUpDown>(f, "recentEdit").Value = 7;
-                        F<CheckBox>(f, "pictureCheckBox").Checked = picture;
+                        Host.Field<NumericUpDown>(f, "recentEdit").Value = 7;
+                        Host.Field<CheckBox>(f, "pictureCheckBox").Checked = picture;
                         Click(f, "cancelButton");
                     });
                     Assert.Equal(saved, Settings());
@@ -377,22 +319,17 @@ namespace SmartContacts.Tests
             }
         }
 
-        private static AboutForm[] AboutForms()
-        {
-            return Host.Run(() => System.Windows.Forms.Application.OpenForms.OfType<AboutForm>().Where(f => f.Visible).ToArray());
-        }
-
         [Fact]
         public void SupportButtonShowsTheRefusedLicenceInTheAboutBox()
         {
             Host.EnsureDatabase();
             using (var pane = Host.OpenPane())
             {
-                AboutForm[] before = AboutForms();
+                AboutForm[] before = Host.AboutForms();
                 Host.Run(() => Click(pane.Form, "supportButton"));
-                AboutForm about = AboutForms().Except(before).Single();
-                Assert.Equal("The trial period has ended", Host.Run(() => F<Control>(about, "licenceLabel").Text));
-                Assert.True(Host.Run(() => F<Control>(about, "buyButton").Visible));
+                AboutForm about = Host.AboutForms().Except(before).Single();
+                Assert.Equal("The trial period has ended", Host.Run(() => Host.Field<Control>(about, "licenceLabel").Text));
+                Assert.True(Host.Run(() => Host.Field<Control>(about, "buyButton").Visible));
                 Host.Run(() => about.Close());
             }
         }
@@ -403,11 +340,11 @@ namespace SmartContacts.Tests
             Host.EnsureDatabase();
             using (var pane = Host.OpenPane())
             {
-                AboutForm[] before = AboutForms();
+                AboutForm[] before = Host.AboutForms();
                 Host.Run(() => Click(pane.Form, "keyButton"));
-                Assert.True(Host.Run(() => F<Control>(pane.Form, "keyButton").Visible));
+                Assert.True(Host.Run(() => Host.Field<Control>(pane.Form, "keyButton").Visible));
                 Assert.True(Host.Run(() => Config.ShowKeyButton));
-                Assert.Empty(AboutForms().Except(before));
+                Assert.Empty(Host.AboutForms().Except(before));
             }
         }
     }

@@ -12,64 +12,14 @@ namespace SmartContacts.Tests
 {
     public class RuleTests
     {
-        private static ContactController Controller
-        {
-            get { return Host.Module.ContactController; }
-        }
-
-        private static string Unique()
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, 10);
-        }
-
-        // Sends one mail through the host, so the add-in sees it in its ItemSend handler.
-        private static void Send(string to)
-        {
-            Host.Run(() =>
-            {
-                var mail = (MailItem)Host.App.CreateItem(OlItemType.olMailItem);
-                mail.To = to;
-                mail.Send();
-            });
-        }
-
-        // Saves a new contact through the host, which files it in the watched default contacts folder.
-        private static ContactItem SaveContact(string first, string last, string company, string email1, string email2 = null, string email3 = null)
-        {
-            return Host.Run(() =>
-            {
-                var item = (ContactItem)Host.App.CreateItem(OlItemType.olContactItem);
-                item.FirstName = first;
-                item.LastName = last;
-                item.CompanyName = company;
-                item.Email1Address = email1;
-                item.Email2Address = email2;
-                item.Email3Address = email3;
-                item.Save();
-                return item;
-            });
-        }
-
-        private static object Scalar(string sql, object value = null)
-        {
-            return Host.Run(() =>
-            {
-                using (var cmd = new SQLiteCommand(sql, Host.Module.SqLiteConnection))
-                {
-                    cmd.Parameters.AddWithValue("@V", value);
-                    return cmd.ExecuteScalar();
-                }
-            });
-        }
-
         private static long ContactOf(string email)
         {
-            return Convert.ToInt64(Scalar("SELECT contact FROM emails WHERE email=@V;", email));
+            return Convert.ToInt64(Host.Scalar("SELECT contact FROM emails WHERE email=@0;", email));
         }
 
         private static long MaxContactId()
         {
-            object max = Scalar("SELECT MAX(id) FROM contacts;");
+            object max = Host.Scalar("SELECT MAX(id) FROM contacts;");
             return max is DBNull ? 0 : Convert.ToInt64(max);
         }
 
@@ -98,17 +48,17 @@ namespace SmartContacts.Tests
         public void RatingRanksMoreMailsHigherAndAnOlderLastMailLower()
         {
             Host.EnsureDatabase();
-            string u = Unique();
+            string u = Host.Unique(length: 10);
             string two = "two" + u + "@rate.example", one = "one" + u + "@rate.example";
             string days = "days" + u + "@rate.example", months = "months" + u + "@rate.example";
             foreach (string to in new[] { two, two, one, days, months, months })
             {
-                Send(to);
+                Host.Send(to);
             }
             WithLongLists(() => Host.Run(() =>
             {
                 long idTwo = ContactOf(two), idOne = ContactOf(one), idDays = ContactOf(days), idMonths = ContactOf(months);
-                long[] before = Ids(Controller.Frequent());
+                long[] before = Ids(Host.Controller.Frequent());
                 Assert.True(Array.IndexOf(before, idTwo) >= 0 && Array.IndexOf(before, idTwo) < Array.IndexOf(before, idOne), "two mails rank above one");
                 Assert.True(Array.IndexOf(before, idMonths) < Array.IndexOf(before, idOne), "before re-rating, two months-old mails still rank above one");
 
@@ -122,8 +72,8 @@ namespace SmartContacts.Tests
                         cmd.ExecuteNonQuery();
                     }
                 }
-                Controller.UpdateRating();
-                long[] after = Ids(Controller.Frequent());
+                Host.Controller.UpdateRating();
+                long[] after = Ids(Host.Controller.Frequent());
                 Assert.True(Array.IndexOf(after, idTwo) >= 0 && Array.IndexOf(after, idTwo) < Array.IndexOf(after, idOne));
                 Assert.True(Array.IndexOf(after, idOne) < Array.IndexOf(after, idDays), "a mail three days old ranks below one sent now");
                 Assert.True(Array.IndexOf(after, idOne) < Array.IndexOf(after, idMonths), "two mails two months old rank below one sent now");
@@ -134,25 +84,25 @@ namespace SmartContacts.Tests
         public void FindAndsWordsAcrossNamesCompanyAndAddressesAndFindsNothingWithoutAMatch()
         {
             Host.EnsureDatabase();
-            string u = Unique();
+            string u = Host.Unique(length: 10);
             string w1 = "fa" + u, w2 = "fb" + u;
             string both = "both" + u + "@find.example", company = "zz" + w1 + "@find.example";
-            SaveContact(w1, w2, null, both);
-            SaveContact(w1, "Other", null, "first" + u + "@find.example");
+            Host.SaveContact(w1, w2, both);
+            Host.SaveContact(w1, "Other", "first" + u + "@find.example");
             // A contact with only a company and an address, matched by company prefix and by address inside the text.
-            ContactItem companyOnly = SaveContact(null, null, w2 + " Ltd", null, company);
-            SaveContact("Last", w2, null, "last" + u + "@find.example");
+            ContactItem companyOnly = Host.SaveContact(null, null, null, company, company: w2 + " Ltd");
+            Host.SaveContact("Last", w2, "last" + u + "@find.example");
             Host.Run(() =>
             {
                 long idBoth = ContactOf(both), idCompany = ContactOf(company);
-                Assert.Equal(new[] { idBoth, idCompany }.OrderBy(i => i), Ids(Controller.Find(w2 + " " + w1.ToUpper())).Distinct().OrderBy(i => i));
-                Assert.Empty(Controller.Find(w1 + " aa" + u));
-                Assert.Empty(Controller.Find(""));
+                Assert.Equal(new[] { idBoth, idCompany }.OrderBy(i => i), Ids(Host.Controller.Find(w2 + " " + w1.ToUpper())).Distinct().OrderBy(i => i));
+                Assert.Empty(Host.Controller.Find(w1 + " aa" + u));
+                Assert.Empty(Host.Controller.Find(""));
 
                 // Names stand in as the add-in shows them: no names means the first address, bare in a recipient.
-                Contact named = Controller.ContactLoad(idBoth);
+                Contact named = Host.Controller.ContactLoad(idBoth);
                 Assert.Equal(w1 + " " + w2 + " <" + both + ">", named.Recipient());
-                Contact nameless = Controller.ContactLoad(companyOnly.EntryID);
+                Contact nameless = Host.Controller.ContactLoad(companyOnly.EntryID);
                 Assert.Equal(company, nameless.FullName);
                 Assert.Equal(company, nameless.Recipient());
                 Assert.Equal("x" + u + "@find.example", nameless.Recipient("x" + u + "@find.example"));
@@ -163,17 +113,17 @@ namespace SmartContacts.Tests
         public void IgnoreHidesAContactOnlyInItsGroup()
         {
             Host.EnsureDatabase();
-            string address = "ignore" + Unique() + "@ignore.example";
-            Send(address);
+            string address = "ignore" + Host.Unique(length: 10) + "@ignore.example";
+            Host.Send(address);
             WithLongLists(() => Host.Run(() =>
             {
-                Contact contact = Controller.ContactLoad(ContactOf(address));
+                Contact contact = Host.Controller.ContactLoad(ContactOf(address));
                 foreach (var state in new[] { Contact.ContactIgnore.IgnoreRecent, Contact.ContactIgnore.IgnoreFavorite, Contact.ContactIgnore.IgnoreBoth, Contact.ContactIgnore.None })
                 {
                     contact.Ignore = state;
                     Assert.Equal(state, contact.Ignore);
-                    bool inRecent = Ids(Controller.Recent()).Contains(contact.ContactId);
-                    bool inFrequent = Ids(Controller.Frequent()).Contains(contact.ContactId);
+                    bool inRecent = Ids(Host.Controller.Recent()).Contains(contact.ContactId);
+                    bool inFrequent = Ids(Host.Controller.Frequent()).Contains(contact.ContactId);
                     Assert.Equal(state == Contact.ContactIgnore.IgnoreFavorite || state == Contact.ContactIgnore.None, inRecent);
                     Assert.Equal(state == Contact.ContactIgnore.IgnoreRecent || state == Contact.ContactIgnore.None, inFrequent);
                 }
@@ -184,20 +134,20 @@ namespace SmartContacts.Tests
         public void ContactFromFolderGetsTheNextIdAndAChangeReplacesAndDeletesAddresses()
         {
             Host.EnsureDatabase();
-            string u = Unique();
+            string u = Host.Unique(length: 10);
             string first = "first" + u + "@change.example", second = "second" + u + "@change.example", renamed = "renamed" + u + "@change.example";
             // Contacts without an address take ids but no address rows, until contact ids run ahead of address ids.
             long max;
-            while ((max = MaxContactId()) <= Convert.ToInt64(Scalar("SELECT seq FROM sqlite_sequence WHERE name='emails';")))
+            while ((max = MaxContactId()) <= Convert.ToInt64(Host.Scalar("SELECT seq FROM sqlite_sequence WHERE name='emails';")))
             {
-                ContactItem blank = SaveContact("Blank", u, null, null);
-                Assert.Equal(max + 1, Host.Run(() => Controller.ContactLoad(blank.EntryID).ContactId));
+                ContactItem blank = Host.SaveContact("Blank", u, null);
+                Assert.Equal(max + 1, Host.Run(() => Host.Controller.ContactLoad(blank.EntryID).ContactId));
             }
-            ContactItem item = SaveContact("Change", u, null, first, second);
+            ContactItem item = Host.SaveContact("Change", u, first, second);
             long id = ContactOf(first);
             Assert.Equal(max + 1, id);
             Assert.Equal(id, ContactOf(second));
-            Assert.Equal(2L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM emails WHERE contact=@V;", id)));
+            Assert.Equal(2L, Convert.ToInt64(Host.Scalar("SELECT COUNT(*) FROM emails WHERE contact=@0;", id)));
 
             Host.Run(() =>
             {
@@ -205,8 +155,8 @@ namespace SmartContacts.Tests
                 item.Email2Address = "";
                 item.Save();
             });
-            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM emails WHERE contact=@V;", id)));
-            Contact changed = Host.Run(() => Controller.ContactLoad(id));
+            Assert.Equal(1L, Convert.ToInt64(Host.Scalar("SELECT COUNT(*) FROM emails WHERE contact=@0;", id)));
+            Contact changed = Host.Run(() => Host.Controller.ContactLoad(id));
             Assert.Equal(renamed, changed.Email1Address);
             Assert.Null(changed.Email2Address);
         }
@@ -215,16 +165,16 @@ namespace SmartContacts.Tests
         public void UnknownAddressesFromSentMailBecomeContactsWithoutEntryIdAndTheirDisplayNames()
         {
             Host.EnsureDatabase();
-            string u = Unique();
+            string u = Host.Unique(length: 10);
             string jane = "jane" + u + "@doe.example", ann = "ann" + u + "@quote.example", bare = "bare" + u + "@bare.example";
             long max = MaxContactId();
-            Send("\"Doe, Jane\" <" + jane + ">; 'Ann Quote' <" + ann + ">; " + bare);
+            Host.Send("\"Doe, Jane\" <" + jane + ">; 'Ann Quote' <" + ann + ">; " + bare);
             Host.Run(() =>
             {
                 long[] ids = { ContactOf(jane), ContactOf(ann), ContactOf(bare) };
                 Assert.All(ids, i => Assert.True(i > max));
                 Assert.Equal(3, ids.Distinct().Count());
-                Contact doe = Controller.ContactLoad(ids[0]), quote = Controller.ContactLoad(ids[1]), address = Controller.ContactLoad(ids[2]);
+                Contact doe = Host.Controller.ContactLoad(ids[0]), quote = Host.Controller.ContactLoad(ids[1]), address = Host.Controller.ContactLoad(ids[2]);
                 Assert.Equal(new[] { "Doe, Jane", null, jane, null }, new[] { doe.FirstName, doe.LastName, doe.Email1Address, doe.EntryId });
                 Assert.Equal(new[] { "Ann Quote", null, ann, null }, new[] { quote.FirstName, quote.LastName, quote.Email1Address, quote.EntryId });
                 Assert.Equal(new[] { null, null, bare, null }, new[] { address.FirstName, address.LastName, address.Email1Address, address.EntryId });
@@ -282,15 +232,15 @@ namespace SmartContacts.Tests
         public void ContactActionsPickTheGroupsAddressInTheListAndInTheCollapsedPane()
         {
             Host.EnsureDatabase();
-            string u = Unique();
+            string u = Host.Unique(length: 10);
             string favourite = "fav" + u + "@pick.example", frequent = "freq" + u + "@pick.example", recent = "recent" + u + "@pick.example";
-            SaveContact("Pick", u, null, favourite, frequent, recent);
-            Send(frequent);
-            Send(frequent);
-            Send(recent);
+            Host.SaveContact("Pick", u, favourite, frequent, recent);
+            Host.Send(frequent);
+            Host.Send(frequent);
+            Host.Send(recent);
             Host.Run(() =>
             {
-                Contact contact = Controller.ContactLoad(ContactOf(favourite));
+                Contact contact = Host.Controller.ContactLoad(ContactOf(favourite));
                 contact.SetFavoriteEmail(Contact.EmailField.Email1, ContactController.EmailFavoriteState.Favorite);
                 ContactActions actions = Host.Module.ContactActions;
                 using (var tree = new TreeList())
