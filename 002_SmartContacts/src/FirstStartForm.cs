@@ -197,10 +197,7 @@ namespace SmartContacts {
                 // Cleared only after the save has finished.
                 Config.FirstStart = false;
 
-                AddinModule.CurrentInstance.InstanceReload(MainForm.ReloadType.SearchControl);
-                AddinModule.CurrentInstance.InstanceReload(MainForm.ReloadType.FormState);
-                AddinModule.CurrentInstance.InstanceReload(MainForm.ReloadType.Container);
-
+                // The panes are reloaded on the UI thread, by CancelProcess when the form closes.
                 var close = new CloseHandler(CloseChange);
                 Invoke(close);
             } catch (ThreadAbortException ex) {

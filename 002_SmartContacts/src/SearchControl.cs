@@ -155,7 +155,7 @@ namespace SmartContacts
             // "Search all contacts" is the placeholder that searchEdit_CustomDisplayText shows for
             // an empty box. It must match the string there, or the placeholder would be searched
             // for.
-            if (string.IsNullOrEmpty(searchEdit.Text) || searchEdit.Text == "Search all contacts")
+            if (string.IsNullOrEmpty(searchEdit.Text.Trim()) || searchEdit.Text == "Search all contacts")
             {
                 treeList.BeginUpdate();
                 TreeListLoad(Consts.ContactGroup.Recent);

@@ -131,6 +131,11 @@ namespace SmartContacts.Tests
                 Host.Run(() => Host.Field<SimpleButton>(Host.Center(pane.Form), "buildButton").PerformClick());
                 Assert.Same(pane.Form.SearchControlPane, Host.Run(() => Host.Center(pane.Form)));
                 Assert.False(Host.Run(() => Config.FirstStart));
+                // The list is the UI thread's: a click selects a row and typing searches.
+                Host.Run(() => Click(Host.Tree(pane), Rows(pane, Consts.ContactGroup.Frequent)[0], MouseButtons.Left));
+                Assert.Equal(1, Host.Run(() => Host.Tree(pane).Selection.Count));
+                Search(pane, "kim");
+                Assert.Contains("kim@lee.example", Host.Run(() => Rows(pane, null).Select(n => ((Contact)n.Tag).EmailAddress).ToArray()));
             }
             Assert.True(InDb("kim@lee.example"), "default contacts folder");
             Assert.True(InDb("tina@team.example"), "its subfolder");
@@ -220,6 +225,8 @@ namespace SmartContacts.Tests
                 Assert.Equal(new[] { "Ulla " + id + "a" }, Names(pane, null));
                 Host.Run(() => edit.PerformClick(edit.Properties.Buttons[0]));
                 Assert.True(Host.Run(grouped), "clear button");
+                Host.Run(() => edit.Text = "   ");
+                Assert.True(Host.Run(grouped), "only spaces");
                 Search(pane, "ulla " + id + "b");
                 Assert.Empty(Names(pane, null));
                 Host.Run(() => Host.Raise(edit, "OnKeyDown", new KeyEventArgs(Keys.Escape)));
