@@ -130,7 +130,8 @@ namespace AddinExpress.MSO
             }
             ExplorersEvents_NewExplorerEventHandler newExplorer = AddToolStrip;
             host.Explorers.NewExplorer += newExplorer;
-            EventHandler themeChanged = (s, e) => OfficeColorSchemeChanged?.Invoke(this, OfficeColorScheme);
+            EventHandler themeChanged = (s, e) =>
+                CallHandler("OfficeColorSchemeChanged", () => OfficeColorSchemeChanged?.Invoke(this, OfficeColorScheme));
             host.OfficeThemeChanged += themeChanged;
             _Application app = host;
             Unhooks.Add(() =>
@@ -143,15 +144,29 @@ namespace AddinExpress.MSO
                 AddToolStrip(host.Explorers[i]);
             }
             AddinInitialize?.Invoke(this, EventArgs.Empty);
-            foreach (ADXOlFormsManager manager in components.OfType<ADXOlFormsManager>())
+        }
+
+        // The forms are placed once the add-in's startup is complete, as the host shows panes only then.
+        void IDTExtensibility2.OnStartupComplete()
+        {
+            AddinStartupComplete?.Invoke(this, EventArgs.Empty);
+            foreach (ADXOlFormsManager manager in GetContainer().Components.OfType<ADXOlFormsManager>())
             {
                 manager.Connect(this, host);
             }
         }
 
-        void IDTExtensibility2.OnStartupComplete()
+        // An exception from an add-in's handler of a host event is written to the log, and the host goes on.
+        internal static void CallHandler(string name, System.Action handler)
         {
-            AddinStartupComplete?.Invoke(this, EventArgs.Empty);
+            try
+            {
+                handler();
+            }
+            catch (Exception ex)
+            {
+                Log.AddMessage(name + " handler exception: " + ex);
+            }
         }
 
         void IDTExtensibility2.OnBeginShutdown()

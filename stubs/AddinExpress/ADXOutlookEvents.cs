@@ -1,6 +1,7 @@
 // Replacement of the add-in framework: forwarding of the host's application, explorer, item and folder events.
 using System;
 using System.ComponentModel;
+using AddinExpress.OL;
 using Microsoft.Office.Interop.Outlook;
 
 namespace AddinExpress.MSO
@@ -42,9 +43,9 @@ namespace AddinExpress.MSO
         internal void Connect(ADXAddinModule module, _Application app)
         {
             ApplicationEvents_11_ItemSendEventHandler itemSend = DoItemSend;
-            ApplicationEvents_11_QuitEventHandler quit = () => Quit?.Invoke(this, EventArgs.Empty);
+            ApplicationEvents_11_QuitEventHandler quit = () => ADXAddinModule.CallHandler("Quit", () => Quit?.Invoke(this, EventArgs.Empty));
             // This host has no separate sync object.
-            SyncObjectEvents_SyncStartEventHandler syncStart = () => SyncStart?.Invoke(this, null);
+            SyncObjectEvents_SyncStartEventHandler syncStart = () => ADXAddinModule.CallHandler("SyncStart", () => SyncStart?.Invoke(this, null));
             ExplorersEvents_NewExplorerEventHandler newExplorer = explorer => HookExplorer(module, explorer);
             app.ItemSend += itemSend;
             app.Quit += quit;
@@ -66,14 +67,16 @@ namespace AddinExpress.MSO
         private void DoItemSend(object item, ref bool cancel)
         {
             ADXOlItemSendEventArgs e = new ADXOlItemSendEventArgs(item, cancel);
-            ItemSend?.Invoke(this, e);
+            ADXAddinModule.CallHandler("ItemSend", () => ItemSend?.Invoke(this, e));
             cancel = e.Cancel;
         }
 
         private void HookExplorer(ADXAddinModule module, Explorer explorer)
         {
-            ExplorerEvents_10_InlineResponseEventHandler open = item => ExplorerInlineResponseEx?.Invoke(this, item, explorer);
-            ExplorerEvents_10_InlineResponseCloseEventHandler close = () => ExplorerInlineResponseCloseEx?.Invoke(this, explorer);
+            ExplorerEvents_10_InlineResponseEventHandler open = item =>
+                ADXAddinModule.CallHandler("InlineResponse", () => ExplorerInlineResponseEx?.Invoke(this, item, explorer));
+            ExplorerEvents_10_InlineResponseCloseEventHandler close = () =>
+                ADXAddinModule.CallHandler("InlineResponseClose", () => ExplorerInlineResponseCloseEx?.Invoke(this, explorer));
             explorer.InlineResponse += open;
             explorer.InlineResponseClose += close;
             module.Unhooks.Add(() =>
@@ -97,18 +100,18 @@ namespace AddinExpress.MSO
         {
             RemoveConnection();
             items = folder.Items;
-            items.ItemAdd += ProcessItemAdd;
-            items.ItemChange += ProcessItemChange;
-            items.ItemRemove += ProcessItemRemove;
+            items.ItemAdd += CallItemAdd;
+            items.ItemChange += CallItemChange;
+            items.ItemRemove += CallItemRemove;
         }
 
         public void RemoveConnection()
         {
             if (items != null)
             {
-                items.ItemAdd -= ProcessItemAdd;
-                items.ItemChange -= ProcessItemChange;
-                items.ItemRemove -= ProcessItemRemove;
+                items.ItemAdd -= CallItemAdd;
+                items.ItemChange -= CallItemChange;
+                items.ItemRemove -= CallItemRemove;
                 items = null;
             }
         }
@@ -117,6 +120,12 @@ namespace AddinExpress.MSO
         {
             RemoveConnection();
         }
+
+        private void CallItemAdd(object item) => ADXAddinModule.CallHandler("ItemAdd", () => ProcessItemAdd(item));
+
+        private void CallItemChange(object item) => ADXAddinModule.CallHandler("ItemChange", () => ProcessItemChange(item));
+
+        private void CallItemRemove() => ADXAddinModule.CallHandler("ItemRemove", ProcessItemRemove);
 
         public abstract void ProcessItemAdd(object item);
 
@@ -138,18 +147,18 @@ namespace AddinExpress.MSO
         {
             RemoveConnection();
             folders = folder.Folders;
-            folders.FolderAdd += ProcessFolderAdd;
-            folders.FolderChange += ProcessFolderChange;
-            folders.FolderRemove += ProcessFolderRemove;
+            folders.FolderAdd += CallFolderAdd;
+            folders.FolderChange += CallFolderChange;
+            folders.FolderRemove += CallFolderRemove;
         }
 
         public void RemoveConnection()
         {
             if (folders != null)
             {
-                folders.FolderAdd -= ProcessFolderAdd;
-                folders.FolderChange -= ProcessFolderChange;
-                folders.FolderRemove -= ProcessFolderRemove;
+                folders.FolderAdd -= CallFolderAdd;
+                folders.FolderChange -= CallFolderChange;
+                folders.FolderRemove -= CallFolderRemove;
                 folders = null;
             }
         }
@@ -158,6 +167,12 @@ namespace AddinExpress.MSO
         {
             RemoveConnection();
         }
+
+        private void CallFolderAdd(object folder) => ADXAddinModule.CallHandler("FolderAdd", () => ProcessFolderAdd(folder));
+
+        private void CallFolderChange(object folder) => ADXAddinModule.CallHandler("FolderChange", () => ProcessFolderChange(folder));
+
+        private void CallFolderRemove() => ADXAddinModule.CallHandler("FolderRemove", ProcessFolderRemove);
 
         public abstract void ProcessFolderAdd(object folder);
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 
 namespace Microsoft.Office.Interop.Outlook
 {
@@ -117,9 +118,13 @@ namespace Microsoft.Office.Interop.Outlook
 
         // Resolves the recipients and raises the application's ItemSend; unless cancelled the mail is sent from SendUsingAccount (or the
         // first account), closes its window and inline response, and is filed in that account's Sent Items.
+        // A recipient that does not resolve refuses the send before ItemSend: it throws and the mail stays unsent.
         public void Send()
         {
-            Recipients.ResolveAll();
+            if (!Recipients.ResolveAll())
+            {
+                throw new COMException("The name \"" + Recipients.List.Find(r => !r.Resolved).Name + "\" could not be resolved.");
+            }
             if (!App.OnItemSend(this))
             {
                 return;

@@ -21,11 +21,15 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace Microsoft.Office.Interop.Outlook
 {
     public class Application : _Application
     {
+        private int _loaded;
+
         public static Application Load(string mailboxPath)
         {
             var app = new Application();
@@ -100,7 +104,9 @@ namespace Microsoft.Office.Interop.Outlook
                         contact.Attachments.List.Add(new Attachment("ContactPicture.jpg", File.ReadAllBytes(Path.Combine(dir, picture))));
                     }
                     Set(contact, values);
-                    (path == null ? session.GetDefaultFolder(OlDefaultFolders.olFolderContacts) : FindFolder(path)).Add(contact);
+                    MAPIFolder contacts = path == null ? session.GetDefaultFolder(OlDefaultFolders.olFolderContacts) : FindFolder(path);
+                    Identify(contact, contacts);
+                    contacts.Add(contact);
                     break;
                 case "Mail":
                     MAPIFolder folder = path == null ? session.GetDefaultFolder(OlDefaultFolders.olFolderSentMail) : FindFolder(path);
@@ -108,10 +114,24 @@ namespace Microsoft.Office.Interop.Outlook
                     var mail = new MailItem(this) { Sent = true, SenderEmailAddress = owner != null ? owner.SmtpAddress : null };
                     Set(mail, values);
                     mail.Recipients.ResolveAll();
+                    Identify(mail, folder);
                     folder.Add(mail);
                     break;
                 default:
                     throw new FormatException("unknown block");
+            }
+        }
+
+        // An item loaded without an EntryID gets one made from its store, folder and place among the file's items, the same at every load.
+        private void Identify(OutlookItem item, MAPIFolder folder)
+        {
+            string key = folder.Store.DisplayName + "/" + folder.Name + "/" + ++_loaded;
+            if (item.EntryID == null)
+            {
+                using (MD5 md5 = MD5.Create())
+                {
+                    item.EntryID = BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(key))).Replace("-", "");
+                }
             }
         }
 

@@ -217,11 +217,12 @@ namespace AddinExpress.OL
             form.TopLevel = false;
             form.FormBorderStyle = FormBorderStyle.None;
             form.Dock = dock;
-            form.Visible = true;
-            form.RaiseBeforeFormShow();
             forms.Add(form);
             form.Disposed += (s, e) => forms.Remove(form);
+            // Shown in its place in the window, unless the add-in hides it before it is shown.
             host.Controls.Add(form);
+            form.Visible = true;
+            form.RaiseBeforeFormShow();
         }
 
         internal void RemoveForms()

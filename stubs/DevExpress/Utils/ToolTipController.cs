@@ -161,7 +161,8 @@ namespace DevExpress.Utils
         private void Show(ToolTipControlInfo info)
         {
             timer.Stop();
-            if (info == null || client == null || !client.Visible)
+            // Dropped when the control is gone from its window, hidden or disposed.
+            if (info == null || client == null || !client.Visible || client.TopLevelControl == null)
             {
                 return;
             }

@@ -115,9 +115,16 @@ namespace DevExpress.XtraBars
         // The context menu on screen while the popup is open, else null.
         public ContextMenuStrip ShownMenu { get; private set; }
 
-        // BeforePopup may cancel; the visible items are shown with a separator before each group start.
+        // The one popup menu on screen, of any PopupMenu, else null.
+        internal static ContextMenuStrip Open { get; private set; }
+
+        // Closes any other popup menu; BeforePopup may cancel; the visible items are shown with a separator before each group start.
         public void ShowPopup(Point screenPoint)
         {
+            if (Open != null)
+            {
+                Open.Close();
+            }
             var args = new CancelEventArgs();
             if (BeforePopup != null)
             {
@@ -149,7 +156,7 @@ namespace DevExpress.XtraBars
                 menu.Items.Add(menuItem);
             }
             menu.Closed += (s, e) => OnClosed(menu);
-            ShownMenu = menu;
+            ShownMenu = Open = menu;
             menu.Show(screenPoint);
         }
 
@@ -158,6 +165,10 @@ namespace DevExpress.XtraBars
             if (ShownMenu == menu)
             {
                 ShownMenu = null;
+            }
+            if (Open == menu)
+            {
+                Open = null;
             }
             if (CloseUp != null)
             {
