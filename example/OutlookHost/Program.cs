@@ -19,8 +19,9 @@ namespace OutlookHost
             OutlookApplication app = OutlookApplication.Load(mailbox);
             // As in the mail client, the main window is up before the add-ins' startup completes.
             Explorer explorer = app.OpenExplorer();
-            explorer.Window.Show();
-            IDTExtensibility2 connect = Start(app);
+            IDTExtensibility2 connect = null;
+            // Posted, so it runs after the message loop has activated the window.
+            explorer.Window.Shown += (s, e) => explorer.Window.BeginInvoke((Action)(() => connect = Start(app)));
             System.Windows.Forms.Application.Run(explorer.Window);
             Stop(app, connect);
         }
