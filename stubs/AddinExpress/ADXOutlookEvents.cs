@@ -1,7 +1,6 @@
 // Replacement of the add-in framework: forwarding of the host's application, explorer, item and folder events.
 using System;
 using System.ComponentModel;
-using AddinExpress.OL;
 using Microsoft.Office.Interop.Outlook;
 
 namespace AddinExpress.MSO
