@@ -100,6 +100,7 @@ namespace SmartContacts {
             this.Text = "FirstStartForm";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FirstStartForm_FormClosing);
             this.Load += new System.EventHandler(this.FirstStartForm_Load);
+            this.Shown += new System.EventHandler(this.FirstStartForm_Shown);
             ((System.ComponentModel.ISupportInitialize)(this.panelControl1)).EndInit();
             this.panelControl1.ResumeLayout(false);
             this.panelControl1.PerformLayout();
@@ -127,9 +128,11 @@ namespace SmartContacts {
         private void FirstStartForm_Load(object sender, EventArgs e) {
             Text = "Smart Contacts for Microsoft Outlook";
             Config.FirstStart = true;
+        }
 
-            // Started from Load so the window handle exists before the worker calls Invoke, which
-            // needs that handle.
+        private void FirstStartForm_Shown(object sender, EventArgs e) {
+            // Started once the form is shown: under Mono the form records its UI thread only then,
+            // and before that its Invoke runs the call on the worker itself.
             thread = new Thread(ProccessData);
             thread.Start();
         }
@@ -150,7 +153,9 @@ namespace SmartContacts {
                 Utils.Log("Step (1/5) Creating a database");
                 Invoke(setProgressLabel, "(1/5) Creating a database");
                 Invoke(setProgressBarValue, new object[]{0});
-                AddinModule.CurrentInstance.ContactController.CreateDB();
+                // On the UI thread, so no paint of an open pane reads the tables while they are
+                // dropped and created again.
+                Invoke((MethodInvoker)AddinModule.CurrentInstance.ContactController.CreateDB);
                 Invoke(setProgressBarValue, new object[]{100});
                 // Keeps the full bar visible for half a second before the next step resets it.
                 Thread.Sleep(500);

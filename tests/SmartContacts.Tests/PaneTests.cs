@@ -1,6 +1,8 @@
-// The pane behind the licence check: the first-run build, the grouped view, search, the default action and the
-// context menu of a contact row, each driven through the controls' own clicks, keys and menu items.
+// The pane behind the licence check: the first-run build and its rerun from the settings, the grouped view, search,
+// the default action and the context menu of a contact row, each driven through the controls' own clicks, keys and
+// menu items.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
@@ -172,6 +174,43 @@ namespace SmartContacts.Tests
             }
             Assert.True(InDb("tina@team.example"), "contacts gathered before Stop are saved");
             Assert.False(InDb("jane@doe.example"), "sent mail was not read yet");
+        }
+
+        [Fact]
+        public void SettingsReloadRebuildsTheListAndLeavesItUsable()
+        {
+            Host.EnsureDatabase();
+            using (var pane = Host.OpenPane())
+            {
+                var errors = new List<Exception>();
+                ThreadExceptionEventHandler caught = (s, e) => errors.Add(e.Exception);
+                // The list keeps repainting while the database is rebuilt, as it does when a window closes over it.
+                var repaint = new System.Windows.Forms.Timer { Interval = 1 };
+                repaint.Tick += (s, e) => { for (int i = 0; i < 20; i++) Host.Tree(pane).Refresh(); };
+                Host.Run(() =>
+                {
+                    System.Windows.Forms.Application.ThreadException += caught;
+                    repaint.Start();
+                    Host.AnswerNextDialog(settings =>
+                    {
+                        Host.AnswerNextDialog(confirm => confirm.DialogResult = DialogResult.OK);
+                        Host.Field<SimpleButton>(settings, "reloadButton").PerformClick();
+                        settings.DialogResult = DialogResult.Cancel;
+                    });
+                    try { Host.Raise(Host.Field<Control>(pane.Form, "settingsButton"), "OnClick", EventArgs.Empty); }
+                    finally
+                    {
+                        repaint.Dispose();
+                        System.Windows.Forms.Application.ThreadException -= caught;
+                    }
+                });
+                Assert.Empty(errors);
+                Assert.Empty(Host.Run(() => System.Windows.Forms.Application.OpenForms.OfType<FirstStartForm>().ToArray()));
+                Assert.Equal(new object[] { Consts.ContactGroup.Recent, Consts.ContactGroup.Frequent, Consts.ContactGroup.Favorites },
+                    Host.Run(() => Host.Tree(pane).Nodes.Select(n => n.Tag).ToArray()));
+                Host.Run(() => Click(Host.Tree(pane), Rows(pane, Consts.ContactGroup.Frequent)[0], MouseButtons.Left));
+                Assert.Equal(1, Host.Run(() => Host.Tree(pane).Selection.Count));
+            }
         }
 
         [Fact]
