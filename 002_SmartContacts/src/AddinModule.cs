@@ -302,6 +302,7 @@ namespace SmartContacts
                 Account temp = accs[i];
                 if (temp.SmtpAddress == path)
                 {
+                    Utils.ReleaseComObject(accs);
                     return temp;
                 }
                 Utils.ReleaseComObject(temp);
@@ -566,8 +567,9 @@ namespace SmartContacts
 
         /// <summary>
         /// Recursion only goes into subfolders whose default item type is contacts, so contact
-        /// folders nested under other kinds of folders are not found. The folder passed in is
-        /// released before returning.
+        /// folders nested under other kinds of folders are not found. The folder passed in stays
+        /// the caller's: a watched subfolder is kept for its event object, and the others are
+        /// released here.
         /// </summary>
         private void IterContactFolders(MAPIFolder folder)
         {
@@ -585,7 +587,6 @@ namespace SmartContacts
 
                 if (subFolders == null)
                 {
-                    if (folder != null) Utils.ReleaseComObject(folder);
                     return;
                 }
 
@@ -609,6 +610,10 @@ namespace SmartContacts
                             Utils.Log("IterContactFolders ex: " + ex.Message);
                         }
                     }
+                    else
+                    {
+                        Utils.ReleaseComObject(subFolder);
+                    }
                 }
                 if (subFolders != null) Utils.ReleaseComObject(subFolders);
             }
@@ -616,7 +621,6 @@ namespace SmartContacts
             {
                 Utils.Log(ex);
             }
-            if (folder != null) Utils.ReleaseComObject(folder);
         }
 
         private void ProcessFolders()

@@ -158,7 +158,10 @@ namespace SmartContacts
                     key = null;
                 }
                 if (key != null)
+                {
                     result = key.GetValue("ProductCode", "").ToString();
+                    key.Close();
+                }
                 return result;
             }
         }

@@ -382,11 +382,19 @@ namespace SmartContacts
                     if (!string.IsNullOrEmpty(Email1Address))
                     {
                         tip.Append("<b>Email:</b> " + Email1Address);
+                        if (FavoriteEmailField == EmailField.Email1)
+                        {
+                            tip.Append(" <b>Favorite!</b>");
+                        }
                         tip.Append("<br>");
                     }
                     if (!string.IsNullOrEmpty(Email2Address))
                     {
                         tip.Append("<b>Email:</b> " + Email2Address);
+                        if (FavoriteEmailField == EmailField.Email2)
+                        {
+                            tip.Append(" <b>Favorite!</b>");
+                        }
                         tip.Append("<br>");
                     }
                     if (!string.IsNullOrEmpty(Email3Address))
@@ -430,6 +438,7 @@ namespace SmartContacts
                         for (int i = 1; i <= attachments.Count; i++)
                         {
                             Attachment attachment = attachments[i];
+                            string file = null, tempPictureFile = null;
                             try
                             {
                                 // outlook saves the picture as an attachment
@@ -437,11 +446,11 @@ namespace SmartContacts
                                 if (attachment.FileName.Contains("ContactPicture"))
                                 {
                                     // temp jpg file
-                                    string file = Path.GetTempFileName(); // create temp file
+                                    file = Path.GetTempFileName(); // create temp file
                                     // GetTempFileName already creates an empty file, and the
                                     // changed extension gives a second path. Both are deleted
-                                    // after loading.
-                                    string tempPictureFile = Path.ChangeExtension(file, "jpg"); // attachments are only jpg
+                                    // after loading, or when loading fails.
+                                    tempPictureFile = Path.ChangeExtension(file, "jpg"); // attachments are only jpg
 
                                     // save attachment to temp file
                                     attachment.SaveAsFile(tempPictureFile);
@@ -451,11 +460,11 @@ namespace SmartContacts
                                     {
                                         // A Bitmap built from a stream needs that stream to stay
                                         // open. The clone lets the image outlive the using block.
-                                        Bitmap picture = new Bitmap(stream);
-                                        _picture = (Bitmap) picture.Clone(); // scale image after
+                                        using (Bitmap picture = new Bitmap(stream))
+                                        {
+                                            _picture = (Bitmap) picture.Clone(); // scale image after
+                                        }
                                     }
-                                    File.Delete(file);
-                                    File.Delete(tempPictureFile);
                                     break;
                                 }
                             }
@@ -468,6 +477,11 @@ namespace SmartContacts
                             }
                             finally
                             {
+                                if (file != null)
+                                {
+                                    File.Delete(file);
+                                    File.Delete(tempPictureFile);
+                                }
                                 if (attachment != null)
                                 {
                                     // Runs even when the loop breaks after a successful load, so

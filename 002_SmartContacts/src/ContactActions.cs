@@ -98,6 +98,9 @@ namespace SmartContacts
 				Recipients recipients = newTask.Recipients;
 				if (recipients != null)
 				{
+					// The task is assigned before the recipients are added, as only an assigned task
+					// takes recipients.
+					newTask.Assign();
 					foreach (TreeListNode node in treeList.Selection)
 					{
 						Contact contact = node.Tag as Contact;
@@ -109,8 +112,6 @@ namespace SmartContacts
 								recipients.Add(contact.Recipient(NodeEmailSearch(node)));
 						}
 					}
-					// The task is assigned after the recipients are added.
-					newTask.Assign();
 					recipients.ResolveAll();
 					Utils.ReleaseComObject(recipients);
 				}

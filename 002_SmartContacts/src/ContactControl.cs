@@ -213,14 +213,13 @@ namespace SmartContacts
 
                 DateTime birthday = contact.ContactItem.Birthday;
                 // Outlook marks an unset birthday with this year-4501 sentinel, so only real dates
-                // get a row. The age drops by one while today's day-of-year is still before the
-                // birthday's. For example, birth day-of-year 200, today day-of-year 150, years 30
-                // apart gives age 29.
+                // get a row. The age drops by one while this year's birthday is still to come. For
+                // example, born on 20 July, today 30 May, years 30 apart gives age 29.
                 if (contact.ContactItem.Birthday != new DateTime(4501, 1, 1))
                 {
                     string val = string.Format("{0} (age {1})",
                     contact.ContactItem.Birthday.ToString("d"),
-                    (contact.ContactItem.Birthday.DayOfYear > DateTime.Now.DayOfYear) ? (DateTime.Now.Year - contact.ContactItem.Birthday.Year - 1) : (DateTime.Now.Year - contact.ContactItem.Birthday.Year));
+                    (contact.ContactItem.Birthday.AddYears(DateTime.Now.Year - contact.ContactItem.Birthday.Year).Date > DateTime.Today) ? (DateTime.Now.Year - contact.ContactItem.Birthday.Year - 1) : (DateTime.Now.Year - contact.ContactItem.Birthday.Year));
                     treeList.AppendNode(new object[] { "Birthday", val }, personalRoot, TreeFieldType.Default);
                 }
 
@@ -411,11 +410,13 @@ namespace SmartContacts
                     // a 180 px cell gives a 155 px text box, one line high, trimmed with an
                     // ellipsis.
                     Rectangle r = new Rectangle(e.Bounds.Location.X, e.Bounds.Location.Y, e.Bounds.Width - 25, 20);
-                    StringFormat format = new StringFormat(e.Appearance.GetStringFormat());
-                    format.FormatFlags = StringFormatFlags.NoWrap;
-                    format.Trimming = StringTrimming.EllipsisCharacter;
-                    Font f = new Font("Segoe UI Regular", 12, FontStyle.Underline, GraphicsUnit.Pixel);                    
-                    e.Appearance.DrawString(e.Cache, emailAddress, r, f, format);
+                    using (StringFormat format = new StringFormat(e.Appearance.GetStringFormat()))
+                    using (Font f = new Font("Segoe UI Regular", 12, FontStyle.Underline, GraphicsUnit.Pixel))
+                    {
+                        format.FormatFlags = StringFormatFlags.NoWrap;
+                        format.Trimming = StringTrimming.EllipsisCharacter;
+                        e.Appearance.DrawString(e.Cache, emailAddress, r, f, format);
+                    }
 
                 }
             }

@@ -90,10 +90,12 @@ namespace SmartContacts
                                                    AddinModule.CurrentInstance.SqLiteConnection))
                 {
                     cmd.Parameters.AddWithValue("@Id", contactId);
-                    SQLiteDataReader dR = cmd.ExecuteReader();
-                    while (dR != null && dR.Read())
+                    using (SQLiteDataReader dR = cmd.ExecuteReader())
                     {
-                        return DataReaderToContact(dR);
+                        while (dR != null && dR.Read())
+                        {
+                            return DataReaderToContact(dR);
+                        }
                     }
                 }
                 return contact;
@@ -108,10 +110,12 @@ namespace SmartContacts
                                                    AddinModule.CurrentInstance.SqLiteConnection))
                 {
                     cmd.Parameters.AddWithValue("@entryId", entryId);
-                    SQLiteDataReader dR = cmd.ExecuteReader();
-                    while (dR != null && dR.Read())
+                    using (SQLiteDataReader dR = cmd.ExecuteReader())
                     {
-                        return DataReaderToContact(dR);
+                        while (dR != null && dR.Read())
+                        {
+                            return DataReaderToContact(dR);
+                        }
                     }
                 }
                 return contact;
@@ -157,9 +161,9 @@ namespace SmartContacts
                         var name = recipient.Name;
 
                         emails.Clear();
-                        // SQLite LIKE is case-insensitive for ASCII, and any '%' or '_' in the
-                        // address acts as a wildcard. Every matching row is updated.
-                        using (var cmd = new SQLiteCommand("SELECT id, last_email, rating, mail_count FROM emails WHERE email like @Email;", AddinModule.CurrentInstance.SqLiteConnection))
+                        // The address is compared case-insensitively for ASCII. Every matching
+                        // row is updated.
+                        using (var cmd = new SQLiteCommand("SELECT id, last_email, rating, mail_count FROM emails WHERE email = @Email COLLATE NOCASE;", AddinModule.CurrentInstance.SqLiteConnection))
                         {
                             cmd.Parameters.AddWithValue("@Email", email);
                             using (var adapter = new SQLiteDataAdapter(cmd))
@@ -238,10 +242,12 @@ namespace SmartContacts
                 cmd.Parameters.AddWithValue("@Limit", Config.FavoritesContactsNumber);
                 cmd.Parameters.AddWithValue("@IgnoreBoth", Contact.ContactIgnore.IgnoreBoth);
                 cmd.Parameters.AddWithValue("@IgnoreFavorite", Contact.ContactIgnore.IgnoreFavorite);
-                SQLiteDataReader dR = cmd.ExecuteReader();
-                while (dR != null && dR.Read())
+                using (SQLiteDataReader dR = cmd.ExecuteReader())
                 {
-                    contactList.AddUnique(DataReaderToContact(dR));
+                    while (dR != null && dR.Read())
+                    {
+                        contactList.AddUnique(DataReaderToContact(dR));
+                    }
                 }
             }
             Utils.Log("Favorites " + timer.ElapsedMilliseconds + "ms");
@@ -300,6 +306,7 @@ namespace SmartContacts
                         contacts.Add(DataReaderToContact(dR));
                     }
                 }
+                cmd.Dispose();
                 andFlag = true;
             }
             Utils.Log("Find " + timer.ElapsedMilliseconds + "ms");
@@ -322,10 +329,12 @@ namespace SmartContacts
                 cmd.Parameters.AddWithValue("@Limit", Config.FrequentContactsNumber);
                 cmd.Parameters.AddWithValue("@IgnoreBoth", Contact.ContactIgnore.IgnoreBoth);
                 cmd.Parameters.AddWithValue("@IgnoreFavorite", Contact.ContactIgnore.IgnoreFavorite);
-                SQLiteDataReader dR = cmd.ExecuteReader();
-                while (dR != null && dR.Read())
+                using (SQLiteDataReader dR = cmd.ExecuteReader())
                 {
-                    contactList.AddUnique(DataReaderToContact(dR));
+                    while (dR != null && dR.Read())
+                    {
+                        contactList.AddUnique(DataReaderToContact(dR));
+                    }
                 }
             }
             Utils.Log("Frequent " + timer.ElapsedMilliseconds + "ms");
@@ -386,10 +395,12 @@ namespace SmartContacts
                 cmd.Parameters.AddWithValue("@IgnoreBoth", Contact.ContactIgnore.IgnoreRecent);
                 cmd.Parameters.AddWithValue("@IgnoreRecent", Contact.ContactIgnore.IgnoreBoth);
 
-                SQLiteDataReader dR = cmd.ExecuteReader();
-                while (dR != null && dR.Read())
+                using (SQLiteDataReader dR = cmd.ExecuteReader())
                 {
-                    contactList.AddUnique(DataReaderToContact(dR));
+                    while (dR != null && dR.Read())
+                    {
+                        contactList.AddUnique(DataReaderToContact(dR));
+                    }
                 }
             }
             Utils.Log("Recent " + timer.ElapsedMilliseconds + "ms");
@@ -1023,7 +1034,6 @@ namespace SmartContacts
                                                 ContactItem contact = (ContactItem) sObj;
                                                 ContactItemToDataTable(contact);
                                                 progressInc();
-                                                Utils.ReleaseComObject(sObj);
                                             }
                                         }
                                         Utils.ReleaseComObject(items);
@@ -1042,7 +1052,6 @@ namespace SmartContacts
                 {
                     Utils.Log(ex);
                 }
-                Utils.ReleaseComObject(folder);
             }
         }
 
@@ -1215,7 +1224,6 @@ namespace SmartContacts
                 }
             }
             Utils.ReleaseComObject(recipients);
-            Utils.ReleaseComObject(mail);
         }
 
         private void UpdateEmail(string email, long id, short field)

@@ -209,6 +209,8 @@ namespace SmartContacts {
                 Utils.Log("Thread abort: " + ex.Message);
             } catch (Exception ex) {
                 Utils.Log(@"ProcessData exception: " + ex.Message);
+                // The form stays open and shows the error; Stop saves what was gathered.
+                Invoke(new ProgressLabelHandler(ProgressLabelChange), "Error: " + ex.Message);
             }
         }
 
@@ -244,18 +246,22 @@ namespace SmartContacts {
         }
 
         /// <summary>
-        /// Aborts the worker, then saves whatever was gathered so far. FirstStart stays true if
-        /// this save fails.
+        /// Aborts the worker and waits for it to end, then saves whatever was gathered so far,
+        /// unless the worker has finished its own save and cleared FirstStart. FirstStart stays
+        /// true if this save fails.
         /// </summary>
         private void CancelProcess() {
             progressLabel.Text = "Saving the collected data.";
             if (thread != null && thread.IsAlive) {
                 thread.Abort();
+                thread.Join();
             }
 
             try {
-                Utils.Log("Trying to save collected data.");
-                AddinModule.CurrentInstance.ContactController.DataTableToDB();
+                if (Config.FirstStart) {
+                    Utils.Log("Trying to save collected data.");
+                    AddinModule.CurrentInstance.ContactController.DataTableToDB();
+                }
                 Config.FirstStart = false;
                 AddinModule.CurrentInstance.InstanceReload(MainForm.ReloadType.SearchControl);
                 AddinModule.CurrentInstance.InstanceReload(MainForm.ReloadType.FormState);
@@ -267,14 +273,16 @@ namespace SmartContacts {
             }
         }
 
+        /// <summary>
+        /// Stop closes the form, and closing runs CancelProcess.
+        /// </summary>
         private void cancelButton_Click(object sender, EventArgs e) {
-            CancelProcess();
             Close();
         }
 
         /// <summary>
-        /// Runs on every close. That includes the close the worker requests after step 5 and the
-        /// Close after a Stop click, so CancelProcess and DataTableToDB run again then.
+        /// Runs on every close. That includes the close the worker requests after step 5, when
+        /// CancelProcess only reloads the panes, and the Close after a Stop click.
         /// </summary>
         private void FirstStartForm_FormClosing(object sender, FormClosingEventArgs e) {
             CancelProcess();

@@ -50,7 +50,11 @@ namespace SmartContacts
             // tree list is reloaded before the control is added.
             set
             {
+                // A replaced contact card or blank page is not shown again, so it is disposed; the
+                // search and collapsed panes are kept.
+                Control shown = CenterPanelControl;
                 centerPanel.Controls.Clear();
+                if (shown != null && shown != value && shown != searchControlPane && shown != minimizedControlPane) { shown.Dispose(); }
                 if (value is MinimizedControl) { MinimizedControlPane.TreeListReload(); }
                 if (value != null) { centerPanel.Controls.Add(value); }
                 else
@@ -135,7 +139,7 @@ namespace SmartContacts
         {
             var cont = CenterPanelControl as ContactControl;
             if (cont != null) { cont.Cleanup(); }
-            CenterPanelControl.Controls.Clear();
+            centerPanel.Controls.Clear();
             if (SearchControlPane != null)
             {
                 SearchControlPane.Cleanup();
@@ -307,8 +311,10 @@ namespace SmartContacts
 
         private void settingsButton_Click(object sender, EventArgs e)
         {
-            var settingsForm = new SettingsForm();
-            settingsForm.ShowDialog();
+            using (var settingsForm = new SettingsForm())
+            {
+                settingsForm.ShowDialog();
+            }
         }
 
         private void supportButton_Click(object sender, EventArgs e)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.ViewInfo;
@@ -72,9 +73,11 @@ namespace SmartContacts
             InitializeComponent();
             Width = 260;
             // One-shot debounce timer. Each keystroke restarts it, so a search runs only after
-            // typing has paused for TimerInterval milliseconds (20 ms).
+            // typing has paused for TimerInterval milliseconds (20 ms). Its Elapsed event is raised
+            // on this control's UI thread.
             _timer.AutoReset = false;
             _timer.Interval = TimerInterval;
+            _timer.SynchronizingObject = this;
             _timer.Elapsed += TimerTick;
             treeButtonUpDown = new TreeListButton(treeList)
             {
@@ -117,18 +120,22 @@ namespace SmartContacts
         }
 
         /// <summary>
-        /// Only root-level nodes are visited. In search view those are the contacts; in group view
-        /// they are the group headers. The Outlook item reference is cleared before Dispose.
+        /// Root-level nodes and their children are visited. In search view the roots are the
+        /// contacts; in group view they are the group headers, with the contacts under them. The
+        /// Outlook item reference is cleared before Dispose.
         /// </summary>
         internal void Cleanup()
         {
             Utils.Log("Search control cleanup");
-            foreach (TreeListNode n in treeList.Nodes)
+            foreach (TreeListNode root in treeList.Nodes)
             {
-                if (n.Tag is Contact)
+                foreach (TreeListNode n in root.Nodes.Cast<TreeListNode>().Concat(new[] { root }))
                 {
-                    n.Tag.As<Contact>().ContactItem = null;
-                    n.Tag.As<Contact>().Dispose();
+                    if (n.Tag is Contact)
+                    {
+                        n.Tag.As<Contact>().ContactItem = null;
+                        n.Tag.As<Contact>().Dispose();
+                    }
                 }
             }
         }
@@ -469,9 +476,8 @@ namespace SmartContacts
             if (searchKey.Length == 0 || searchKey == "Search all contacts")
                 return;
             TreeListAppendHandler threadAppend = TreeListAppend;
-            // TreeListLoadSearch is reached from the System.Timers.Timer Elapsed event, which runs
-            // on a thread-pool thread. The tree may only be touched on the UI thread, so the node
-            // rebuild is marshalled through Invoke.
+            // TreeListLoadSearch is reached from the System.Timers.Timer Elapsed event, which the
+            // timer raises on the UI thread, so Invoke runs the node rebuild directly.
             Invoke(threadAppend, AddinModule.CurrentInstance.ContactController.Find(searchKey));
             treeList.FocusedNode = treeList.Nodes.FirstNode;
         }
@@ -482,7 +488,7 @@ namespace SmartContacts
             // without saving anything.
             if (node.Tag is Consts.ContactGroup)
             {
-                switch ((Consts.ContactGroup) treeList.FocusedNode.Tag)
+                switch ((Consts.ContactGroup) node.Tag)
                 {
                     case Consts.ContactGroup.Recent:
                         // The flag stores Expanded as it was before the toggle, so true means the
@@ -583,6 +589,7 @@ namespace SmartContacts
                                 if (rp.Resolved && rp.Address.ToLowerInvariant() == emailAddress.ToLowerInvariant())
                                 {
                                     Utils.ReleaseComObject(rp);
+                                    Utils.ReleaseComObject(recips);
                                     return true;
                                 }
                             }
@@ -1255,7 +1262,10 @@ namespace SmartContacts
                     {
                         FullNameCell = new Rectangle(e.Bounds.Location.X + 28, e.Bounds.Location.Y,
                             TreeListWidth - 28, 20);
-                        e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(238, 238, 238)), e.Bounds.Location.X + 12, e.Bounds.Location.Y + 5, 6, 6);
+                        using (Brush dotBrush = new SolidBrush(Color.FromArgb(238, 238, 238)))
+                        {
+                            e.Graphics.FillRectangle(dotBrush, e.Bounds.Location.X + 12, e.Bounds.Location.Y + 5, 6, 6);
+                        }
                     }
                             
                     string email = contact.EmailAddress;
@@ -1277,10 +1287,15 @@ namespace SmartContacts
                                 break;
                         }
                     }
-                    e.Appearance.DrawString(e.Cache, email, EmailCell,
-                        EmailFont, new SolidBrush(colorEmail), sfEmail);
-                    e.Appearance.DrawString(e.Cache, contact.FullName, FullNameCell, FullNameFont,
-                         new SolidBrush(colorFullName), sf);
+                    using (Brush emailBrush = new SolidBrush(colorEmail), fullNameBrush = new SolidBrush(colorFullName))
+                    {
+                        e.Appearance.DrawString(e.Cache, email, EmailCell,
+                            EmailFont, emailBrush, sfEmail);
+                        e.Appearance.DrawString(e.Cache, contact.FullName, FullNameCell, FullNameFont,
+                             fullNameBrush, sf);
+                    }
+                    EmailFont.Dispose();
+                    FullNameFont.Dispose();
                 }
                 if (e.Node.HasChildren)
                 {
@@ -1311,7 +1326,11 @@ namespace SmartContacts
                                 nameGroup = "Frequent";
                                 break;
                         }
-                        e.Appearance.DrawString(e.Cache, nameGroup, NameCell, NameFont, new SolidBrush(colorName), sf);
+                        using (Brush nameBrush = new SolidBrush(colorName))
+                        {
+                            e.Appearance.DrawString(e.Cache, nameGroup, NameCell, NameFont, nameBrush, sf);
+                        }
+                        NameFont.Dispose();
                         if (e.Node.Expanded)
                         {
                             // One up/down button instance serves every group header, so its image
@@ -1359,12 +1378,14 @@ namespace SmartContacts
                 {
                     Rectangle NameCell = new Rectangle(e.Bounds.Location.X + 22, e.Bounds.Location.Y, e.Bounds.Width - 25, 90);
                     StringFormat sf = new StringFormat(e.Appearance.GetStringFormat());
-                    sf.FormatFlags = StringFormatFlags.DirectionVertical;
+                    sf.FormatFlags = 0;
                     sf.Trimming = StringTrimming.EllipsisCharacter;
                     sf.Alignment = StringAlignment.Near;
                     Font NameFont = new Font("Segoe UI Regular", 15, GraphicsUnit.Pixel);
                     Brush colorName = new SolidBrush(Color.Black);
                     e.Appearance.DrawString(e.Cache, "You have no favorite contacts at the  moment.  Please  right-click the contact you want to see here and  select  \"Add  to  Favorites\"", NameCell, NameFont, colorName, sf);
+                    NameFont.Dispose();
+                    colorName.Dispose();
                 }
             }
         }
@@ -1617,9 +1638,10 @@ namespace SmartContacts
                 // selection.
                 if (tree != null && tree.Selection.Count > 1)
                 {
-                    for (int i = 1; i < tree.Selection.Count; i++)
+                    // Each pass takes the second node, as the one before it has been removed.
+                    while (tree.Selection.Count > 1)
                     {
-                        TreeListNode node = tree.Selection[i];
+                        TreeListNode node = tree.Selection[1];
                         Contact contact = node.Tag as Contact;
                         if (contact != null && !RecipientAdded(node))
                         {

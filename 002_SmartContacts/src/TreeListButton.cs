@@ -154,6 +154,7 @@ namespace SmartContacts
                         p.Offset(-rect.Left, -rect.Top);
                         if (bounds.Contains(p) && OnClick != null && this.Enabled)
                         {
+                            selectedNode = null;
                             owner.Invalidate();
                             OnClick(hit.Node, null);
                             return true;
@@ -166,6 +167,7 @@ namespace SmartContacts
                     p.Offset(-recta.Left, -recta.Top);
                     if (bounds.Contains(p) && OnClick != null && Enabled)
                     {
+                        selectedNode = null;
                         owner.Invalidate();
                         OnClick(hit.Node, null);
                         return true;
@@ -185,7 +187,7 @@ namespace SmartContacts
                 Rectangle imgBounds = GetImageBounds(node);
                 Rectangle btnRect = imgBounds;
                 if (this.ButtonHPosition == HPosition.Last)
-                    btnRect.X = 7;
+                    btnRect.X = rect.X + 7;
                 else
                     btnRect.X = rect.X + (rect.Width - imgBounds.Width) - Convert.ToInt32(this.ButtonHPosition) - 8;
                 btnRect.Y = rect.Y + this.VPadding;
@@ -227,7 +229,7 @@ namespace SmartContacts
                     bounds.Y = (paintRect.Height - bounds.Height) / 2 + this.VPadding;
 
                 if (this.ButtonVPosition == VPosition.Top)
-                    bounds.Y = 0;
+                    bounds.Y = this.VPadding;
             }
         }
 

@@ -351,7 +351,9 @@ namespace SmartContacts
                     // below assume 4-byte pointers. Each SPropValue is 16 bytes: the tag, padding,
                     // then an 8-byte value.
                     IntPtr pExchangeAddress = IntPtr.Zero;
-                    IntPtr pPropVal = Marshal.AllocHGlobal(16);
+                    // MAPI's allocator, because ResolveName frees this array when it replaces it.
+                    IntPtr pPropVal;
+                    MAPI.MAPIAllocateBuffer(16, out pPropVal);
                     IntPtr pPropArray = Marshal.AllocHGlobal(16);
 
                     // Compose property value (prop = PR_DISPLAY_NAME, value = display name)...
@@ -420,14 +422,14 @@ namespace SmartContacts
                                                     for (int j = 0; j < cdwSize; j++)
                                                     {
                                                         pdwTmp = new IntPtr(Marshal.ReadInt32(new IntPtr(pdwOffset.ToInt32() + (4 * j))));
-                                                        address = Marshal.PtrToStringAnsi(pdwTmp);
+                                                        string proxyAddress = Marshal.PtrToStringAnsi(pdwTmp);
                                                         // The primary address uses the uppercase "SMTP:"
                                                         // prefix. Lowercase "smtp:" entries are secondary
                                                         // addresses and do not match, because IndexOf is
                                                         // case-sensitive.
-                                                        if (address.IndexOf("SMTP:") == 0)
+                                                        if (proxyAddress.IndexOf("SMTP:") == 0)
                                                         {
-                                                            address = address.Substring(5, address.Length - 5);
+                                                            address = proxyAddress.Substring(5, proxyAddress.Length - 5);
                                                             // Stops at the first match so that later entries do
                                                             // not overwrite the result.
                                                             break;
@@ -438,7 +440,7 @@ namespace SmartContacts
                                         finally
                                         {
                                             if (ppPropAddrs != IntPtr.Zero)
-                                                Marshal.Release(ppPropAddrs);
+                                                MAPI.MAPIFreeBuffer(ppPropAddrs);
                                             if (pMailUser != IntPtr.Zero)
                                                 Marshal.Release(pMailUser);
                                         }
@@ -449,10 +451,11 @@ namespace SmartContacts
                     }
                     finally
                     {
-                        // Frees the buffers built above. The resolved values must be read before
-                        // this point.
+                        // Frees the buffers built above, and the entry's property array, which is
+                        // pPropVal or the array ResolveName put in its place. The resolved values
+                        // must be read before this point.
                         Marshal.FreeHGlobal(pExchangeAddress);
-                        Marshal.FreeHGlobal(pPropVal);
+                        MAPI.MAPIFreeBuffer(new IntPtr(Marshal.ReadInt32(new IntPtr(pPropArray.ToInt32() + 12))));
                         Marshal.FreeHGlobal(pPropArray);
                     }
                 }
@@ -462,6 +465,8 @@ namespace SmartContacts
                     Utils.ReleaseComObject(addressBook);
                 }
             }
+            // Balances the MAPIInitialize of GetAddrBook.
+            MAPI.MAPIUninitialize();
             return address;
         }
 
@@ -636,10 +641,14 @@ namespace SmartContacts
 
             [DllImport("MAPI32.DLL", EntryPoint = "HrGetOneProp@12", CharSet = CharSet.Ansi)]
             public static extern int HrGetOneProp(IntPtr pmp, uint ulPropTag, out IntPtr ppProp);
+            [DllImport("MAPI32.DLL", EntryPoint = "MAPIAllocateBuffer@8", CharSet = CharSet.Ansi)]
+            public static extern int MAPIAllocateBuffer(uint cbSize, out IntPtr lppBuffer);
             [DllImport("MAPI32.DLL", EntryPoint = "MAPIFreeBuffer@4", CharSet = CharSet.Ansi)]
             public static extern void MAPIFreeBuffer(IntPtr lpBuffer);
             [DllImport("MAPI32.DLL", EntryPoint = "MAPIInitialize@4", CharSet = CharSet.Ansi)]
             public static extern int MAPIInitialize(IntPtr lpMapiInit);
+            [DllImport("MAPI32.DLL", EntryPoint = "MAPIUninitialize@0", CharSet = CharSet.Ansi)]
+            public static extern void MAPIUninitialize();
             [DllImport("MAPI32.DLL", EntryPoint = "MAPILogonEx@20", CharSet = CharSet.Ansi)]
             public static extern int MAPILogonEx(uint ulUIParam, [MarshalAs(UnmanagedType.LPWStr)]string lpszProfileName, [MarshalAs(UnmanagedType.LPWStr)] string lpszPassword, uint flFlags, out IntPtr lppSession);
         }

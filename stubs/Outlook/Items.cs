@@ -215,7 +215,8 @@ namespace Microsoft.Office.Interop.Outlook
         internal TaskItem(_Application app)
             : base(app)
         {
-            Recipients = new Recipients();
+            // As in the host, a task takes recipients only once it is assigned.
+            Recipients = new Recipients { CanAdd = () => _assigned };
         }
 
         public Recipients Recipients { get; private set; }
@@ -246,9 +247,15 @@ namespace Microsoft.Office.Interop.Outlook
 
     public class Recipients : OlCollection<Recipient>
     {
+        internal Func<bool> CanAdd = () => true;
+
         // Adds an unresolved To recipient from "Name <address>" or a bare address.
         public Recipient Add(string Name)
         {
+            if (!CanAdd())
+            {
+                throw new COMException("The operation failed: assign the task before adding recipients.");
+            }
             var recipient = new Recipient(this, Name);
             List.Add(recipient);
             return recipient;

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -112,6 +113,14 @@ namespace SmartContacts.Tests
             return Convert.ToInt64(Host.Scalar("SELECT COUNT(*) FROM emails WHERE email='" + email + "'")) > 0;
         }
 
+        // How often the first-run form has saved the data it gathered, as its log tells.
+        private static int Saves()
+        {
+            string file = Path.GetTempFileName();
+            AddinExpress.OL.Log.Save(file);
+            return File.ReadAllLines(file).Count(line => line.EndsWith("Trying to save collected data."));
+        }
+
         // Drops the tables so the database is unusable, as before the first run, and opens the pane on BlankControl.
         private static Host.Pane OpenBlankPane()
         {
@@ -130,7 +139,9 @@ namespace SmartContacts.Tests
         {
             using (var pane = OpenBlankPane())
             {
+                int saves = Saves();
                 Host.Run(() => Host.Field<SimpleButton>(Host.Center(pane.Form), "buildButton").PerformClick());
+                Assert.Equal(saves, Saves());
                 Assert.Same(pane.Form.SearchControlPane, Host.Run(() => Host.Center(pane.Form)));
                 Assert.False(Host.Run(() => Config.FirstStart));
                 // The list is the UI thread's: a click selects a row and typing searches.
@@ -150,6 +161,7 @@ namespace SmartContacts.Tests
         {
             using (var pane = OpenBlankPane())
             {
+                int saves = Saves();
                 Stopwatch seen = null;
                 var timer = new System.Windows.Forms.Timer { Interval = 20 };
                 timer.Tick += (s, e) =>
@@ -171,6 +183,7 @@ namespace SmartContacts.Tests
                 Assert.Empty(Host.Run(() => System.Windows.Forms.Application.OpenForms.OfType<FirstStartForm>().ToArray()));
                 Assert.Same(pane.Form.SearchControlPane, Host.Run(() => Host.Center(pane.Form)));
                 Assert.False(Host.Run(() => Config.FirstStart));
+                Assert.Equal(saves + 1, Saves());
             }
             Assert.True(InDb("tina@team.example"), "contacts gathered before Stop are saved");
             Assert.False(InDb("jane@doe.example"), "sent mail was not read yet");
@@ -250,6 +263,35 @@ namespace SmartContacts.Tests
         }
 
         [Fact]
+        public void EmptyFavoritesShowTheirHintAcrossTheRow()
+        {
+            Host.EnsureDatabase();
+            Host.Scalar("UPDATE emails SET favorite=NULL; SELECT 0;");
+            using (var pane = Host.OpenPane())
+            {
+                Rectangle ink = Host.Run(() =>
+                {
+                    TreeList tree = Host.Tree(pane);
+                    foreach (TreeListNode group in tree.Nodes) group.Expanded = Equals(group.Tag, Consts.ContactGroup.Favorites);
+                    TreeListNode hint = tree.Nodes.Single(n => Equals(n.Tag, Consts.ContactGroup.Favorites)).Nodes.Single();
+                    using (var bitmap = new Bitmap(tree.Width, tree.Height))
+                    {
+                        tree.DrawToBitmap(bitmap, new Rectangle(0, 0, tree.Width, tree.Height));
+                        // The dark pixels of the hint's text, within its row.
+                        var dark = (from y in Enumerable.Range(0, tree.Height)
+                                    where tree.CalcHitInfo(new Point(40, y)).Node == hint
+                                    from x in Enumerable.Range(0, tree.Width)
+                                    where bitmap.GetPixel(x, y).GetBrightness() < 0.3
+                                    select new Point(x, y)).ToList();
+                        Assert.NotEmpty(dark);
+                        return Rectangle.FromLTRB(dark.Min(p => p.X), dark.Min(p => p.Y), dark.Max(p => p.X), dark.Max(p => p.Y));
+                    }
+                });
+                Assert.True(ink.Width > 2 * ink.Height, "the hint runs in lines across its row: " + ink);
+            }
+        }
+
+        [Fact]
         public void SearchAndsTheWordsAndClearOrEscapeRestoreTheGroups()
         {
             Host.EnsureDatabase();
@@ -260,7 +302,15 @@ namespace SmartContacts.Tests
             {
                 var edit = Host.Run(() => Host.Field<ButtonEdit>(pane.Form.SearchControlPane, "searchEdit"));
                 Func<bool> grouped = () => Host.Tree(pane).Nodes.Any(n => n.Tag is Consts.ContactGroup);
+                // The search runs after a pause in typing; the list is touched on the UI thread alone.
+                int ui = Host.Run(() => Thread.CurrentThread.ManagedThreadId);
+                var threads = new List<int>();
+                InvalidateEventHandler touched = (s, e) => { lock (threads) threads.Add(Thread.CurrentThread.ManagedThreadId); };
+                Host.Run(() => Host.Tree(pane).Invalidated += touched);
                 Search(pane, "ulla " + id);
+                WaitFor(() => Host.Tree(pane).FocusedNode == Host.Tree(pane).Nodes.FirstNode);
+                Host.Run(() => Host.Tree(pane).Invalidated -= touched);
+                lock (threads) Assert.All(threads, thread => Assert.Equal(ui, thread));
                 Assert.Equal(new[] { "Ulla " + id + "a" }, Names(pane, null));
                 Host.Run(() => edit.PerformClick(edit.Properties.Buttons[0]));
                 Assert.True(Host.Run(grouped), "clear button");
