@@ -118,7 +118,9 @@ namespace SmartContacts.Tests
         {
             string file = Path.GetTempFileName();
             AddinExpress.OL.Log.Save(file);
-            return File.ReadAllLines(file).Count(line => line.EndsWith("Trying to save collected data."));
+            string[] lines = File.ReadAllLines(file);
+            File.Delete(file);
+            return lines.Count(line => line.EndsWith("Trying to save collected data."));
         }
 
         // Drops the tables so the database is unusable, as before the first run, and opens the pane on BlankControl.
