@@ -69,7 +69,7 @@ namespace SmartContacts
 			// More than 5 selected contacts needs confirmation; answering No opens none of them.
 			if (treeList.Selection.Count > 5)
 			{
-				var result = System.Windows.Forms.MessageBox.Show("You have selected more than 5 contacts for editing, would you like to open all contact cards?", "Smart Contacts for Microsoft Outlook", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+				var result = System.Windows.Forms.MessageBox.Show(Consts.EditManyContactsDialogText, Consts.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
 
 				if (result == DialogResult.No)
 				{

@@ -155,61 +155,61 @@ namespace SmartContacts
 
             // Email
             if (contact.Email1Address != null)
-                treeList.AppendNode(new object[] { "E-mail", null }, null, TreeFieldType.Email1);
+                treeList.AppendNode(new object[] { Consts.ContactItemEmail1, null }, null, TreeFieldType.Email1);
 
             if (contact.Email2Address != null)
-                treeList.AppendNode(new object[] { "E-mail 2", null }, null, TreeFieldType.Email2);
+                treeList.AppendNode(new object[] { Consts.ContactItemEmail2, null }, null, TreeFieldType.Email2);
 
             if (contact.Email3Address != null)
-                treeList.AppendNode(new object[] { "E-mail 3", null }, null, TreeFieldType.Email3);
+                treeList.AppendNode(new object[] { Consts.ContactItemEmail3, null }, null, TreeFieldType.Email3);
 
             // Phone numbers are top-level rows, not part of any group.
             if (contact.HasPhoneNumber)
             {
                 if (!string.IsNullOrEmpty(contact.ContactItem.PrimaryTelephoneNumber))
-                    treeList.AppendNode(new object[] { "Primary phone number", contact.ContactItem.PrimaryTelephoneNumber }, null, TreeFieldType.Default);
+                    treeList.AppendNode(new object[] { Consts.ContactItemPrimaryTelephoneNumber, contact.ContactItem.PrimaryTelephoneNumber }, null, TreeFieldType.Default);
 
                 if (!string.IsNullOrEmpty(contact.ContactItem.MobileTelephoneNumber))
-                    treeList.AppendNode(new object[] { "Mobile telephone number", contact.ContactItem.MobileTelephoneNumber }, null, TreeFieldType.Default);
+                    treeList.AppendNode(new object[] { Consts.ContactItemMobileTelephoneNumber, contact.ContactItem.MobileTelephoneNumber }, null, TreeFieldType.Default);
             }
 
             // Business
-            TreeListNode businessRoot = treeList.AppendNode(new object[] { "Company", null }, null, TreeFieldType.Default);
+            TreeListNode businessRoot = treeList.AppendNode(new object[] { Consts.ContactCompanyGroup, null }, null, TreeFieldType.Default);
 
             if (!string.IsNullOrEmpty(contact.CompanyName))
-                treeList.AppendNode(new object[] { "Company", contact.CompanyName }, businessRoot, TreeFieldType.Note);
+                treeList.AppendNode(new object[] { Consts.ContactItemCompanyName, contact.CompanyName }, businessRoot, TreeFieldType.Note);
 
             if (contact.ContactItem != null)
             {
                 if (!string.IsNullOrEmpty(contact.ContactItem.JobTitle))
-                    treeList.AppendNode(new object[] { "Job title", contact.ContactItem.JobTitle }, businessRoot, TreeFieldType.Default);
+                    treeList.AppendNode(new object[] { Consts.ContactItemJobTitle, contact.ContactItem.JobTitle }, businessRoot, TreeFieldType.Default);
 
                 if (!string.IsNullOrEmpty(contact.ContactItem.BusinessTelephoneNumber))
-                    treeList.AppendNode(new object[] { "Business telephone number", contact.ContactItem.BusinessTelephoneNumber }, businessRoot, TreeFieldType.Default);
+                    treeList.AppendNode(new object[] { Consts.ContactItemBusinessTelephoneNumber, contact.ContactItem.BusinessTelephoneNumber }, businessRoot, TreeFieldType.Default);
 
                 if (!string.IsNullOrEmpty(contact.ContactItem.Business2TelephoneNumber))
-                    treeList.AppendNode(new object[] { "Business 2 telephone number", contact.ContactItem.Business2TelephoneNumber }, businessRoot, TreeFieldType.Default);
+                    treeList.AppendNode(new object[] { Consts.ContactItemBusiness2TelephoneNumber, contact.ContactItem.Business2TelephoneNumber }, businessRoot, TreeFieldType.Default);
 
                 if (!string.IsNullOrEmpty(contact.ContactItem.BusinessFaxNumber))
-                    treeList.AppendNode(new object[] { "Business fax number", contact.ContactItem.BusinessFaxNumber }, businessRoot, TreeFieldType.Default);
+                    treeList.AppendNode(new object[] { Consts.ContactItemBusinessFaxNumber, contact.ContactItem.BusinessFaxNumber }, businessRoot, TreeFieldType.Default);
 
                 if (!string.IsNullOrEmpty(contact.ContactItem.BusinessAddress))
-                    treeList.AppendNode(new object[] { "Business", contact.ContactItem.BusinessAddress }, businessRoot, TreeFieldType.Note);
+                    treeList.AppendNode(new object[] { Consts.ContactItemBusinessAddress, contact.ContactItem.BusinessAddress }, businessRoot, TreeFieldType.Note);
             }
 
             // Personal
-            TreeListNode personalRoot = treeList.AppendNode(new object[] { "Personal", null }, null, TreeFieldType.Default);
+            TreeListNode personalRoot = treeList.AppendNode(new object[] { Consts.ContactPersonalGroup, null }, null, TreeFieldType.Default);
 
             if (contact.ContactItem != null)
             {
                 if (!string.IsNullOrEmpty(contact.ContactItem.HomeTelephoneNumber))
-                    treeList.AppendNode(new object[] { "Home phone number", contact.ContactItem.HomeTelephoneNumber }, personalRoot, TreeFieldType.Default);
+                    treeList.AppendNode(new object[] { Consts.ContactItemHomeTelephoneNumber, contact.ContactItem.HomeTelephoneNumber }, personalRoot, TreeFieldType.Default);
 
                 if (!string.IsNullOrEmpty(contact.ContactItem.Home2TelephoneNumber))
-                    treeList.AppendNode(new object[] { "Home 2 phone number", contact.ContactItem.Home2TelephoneNumber }, personalRoot, TreeFieldType.Default);
+                    treeList.AppendNode(new object[] { Consts.ContactItemHome2TelephoneNumber, contact.ContactItem.Home2TelephoneNumber }, personalRoot, TreeFieldType.Default);
 
                 if (!string.IsNullOrEmpty(contact.ContactItem.HomeFaxNumber))
-                    treeList.AppendNode(new object[] { "Home fax number", contact.ContactItem.HomeFaxNumber }, personalRoot, TreeFieldType.Default);
+                    treeList.AppendNode(new object[] { Consts.ContactItemHomeFaxNumber, contact.ContactItem.HomeFaxNumber }, personalRoot, TreeFieldType.Default);
 
                 DateTime birthday = contact.ContactItem.Birthday;
                 // Outlook marks an unset birthday with this year-4501 sentinel, so only real dates
@@ -220,23 +220,23 @@ namespace SmartContacts
                     string val = string.Format("{0} (age {1})",
                     contact.ContactItem.Birthday.ToString("d"),
                     (contact.ContactItem.Birthday.AddYears(DateTime.Now.Year - contact.ContactItem.Birthday.Year).Date > DateTime.Today) ? (DateTime.Now.Year - contact.ContactItem.Birthday.Year - 1) : (DateTime.Now.Year - contact.ContactItem.Birthday.Year));
-                    treeList.AppendNode(new object[] { "Birthday", val }, personalRoot, TreeFieldType.Default);
+                    treeList.AppendNode(new object[] { Consts.ContactItemBirthday, val }, personalRoot, TreeFieldType.Default);
                 }
 
                 if (!string.IsNullOrEmpty(contact.ContactItem.HomeAddress))
-                    treeList.AppendNode(new object[] { "Home address", contact.ContactItem.HomeAddress }, personalRoot, TreeFieldType.Note);
+                    treeList.AppendNode(new object[] { Consts.ContactItemHomeAddress, contact.ContactItem.HomeAddress }, personalRoot, TreeFieldType.Note);
             }
 
             // Other
-            TreeListNode additionalRoot = treeList.AppendNode(new object[] { "Additional", null }, null, TreeFieldType.Default);
+            TreeListNode additionalRoot = treeList.AppendNode(new object[] { Consts.ContactAdditionalGroup, null }, null, TreeFieldType.Default);
 
             if (contact.ContactItem != null)
             {
                 if (!string.IsNullOrEmpty(contact.ContactItem.OtherAddress))
-                    treeList.AppendNode(new object[] { "Other address", contact.ContactItem.OtherAddress }, additionalRoot, TreeFieldType.Note);
+                    treeList.AppendNode(new object[] { Consts.ContactItemOtherAddress, contact.ContactItem.OtherAddress }, additionalRoot, TreeFieldType.Note);
 
                 if (!string.IsNullOrEmpty(contact.ContactItem.Body))
-                    treeList.AppendNode(new object[] { "Notes", contact.ContactItem.Body }, additionalRoot, TreeFieldType.Note);
+                    treeList.AppendNode(new object[] { Consts.ContactItemBody, contact.ContactItem.Body }, additionalRoot, TreeFieldType.Note);
             }
 
             // A group header with no fields under it would otherwise show as a bare heading.
@@ -268,8 +268,8 @@ namespace SmartContacts
         void deleteButton_Click(object sender, EventArgs e)
         {
             DialogResult dialogResult = MessageBox.Show(
-                String.Format("Are you sure you want to delete contact \"{0}\" from your address book?", contact.FullName),
-                "Smart Contacts for Microsoft Outlook",
+                String.Format(Consts.DeleteDialogText, contact.FullName),
+                Consts.DeleteDialogTitle,
                 MessageBoxButtons.OKCancel,
                 MessageBoxIcon.Question);
 

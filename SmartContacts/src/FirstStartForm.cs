@@ -126,7 +126,7 @@ namespace SmartContacts {
         #region form operations
 
         private void FirstStartForm_Load(object sender, EventArgs e) {
-            Text = "Smart Contacts for Microsoft Outlook";
+            Text = Consts.ProductName;
             Config.FirstStart = true;
         }
 
@@ -150,8 +150,8 @@ namespace SmartContacts {
                 ContactController.ProgressInc progressInc = ProgressBarValueInc;
 
                 /* Step 1: Creating a database */
-                Utils.Log("Step (1/5) Creating a database");
-                Invoke(setProgressLabel, "(1/5) Creating a database");
+                Utils.Log("Step " + Consts.ReloadStep1);
+                Invoke(setProgressLabel, Consts.ReloadStep1);
                 Invoke(setProgressBarValue, new object[]{0});
                 // On the UI thread, so no paint of an open pane reads the tables while they are
                 // dropped and created again.
@@ -161,8 +161,8 @@ namespace SmartContacts {
                 Thread.Sleep(500);
 
                 /* Step 2: Reading contacts folders */
-                Utils.Log("Step (2/5) Reading Outlook address book");
-                Invoke(setProgressLabel, "(2/5) Reading Outlook address book");
+                Utils.Log("Step " + Consts.ReloadStep2);
+                Invoke(setProgressLabel, Consts.ReloadStep2);
                 Invoke(setProgressBarValue, new object[]{0});
                 var contactsItemCount = AddinModule.CurrentInstance.ContactController.CountContacts();
                 // The maximum becomes the contact count, so each progressInc callback advances the
@@ -174,8 +174,8 @@ namespace SmartContacts {
                 Thread.Sleep(500);
 
                 /* Step 3: Preparing sent mail email addresses */
-                Utils.Log("Step (3/5) Preparing to read outgoing email addresses");
-                Invoke(setProgressLabel, "(3/5) Preparing to read outgoing email addresses");
+                Utils.Log("Step " + Consts.ReloadStep3);
+                Invoke(setProgressLabel, Consts.ReloadStep3);
                 Invoke(setProgressBarValue, new object[]{0});
                 var sentMailItemCount = AddinModule.CurrentInstance.ContactController.CountSentMails();
                 // This is set while the maximum is still 100. The maximum then switches to the
@@ -184,16 +184,16 @@ namespace SmartContacts {
                 Invoke(setProgressBarMaxValue, new object[]{sentMailItemCount});
 
                 /* Step 4: Reading sent mail folders */
-                Utils.Log("Step (4/5) Reading outgoing email addresses");
-                Invoke(setProgressLabel, "(4/5) Reading outgoing email addresses");
+                Utils.Log("Step " + Consts.ReloadStep4);
+                Invoke(setProgressLabel, Consts.ReloadStep4);
                 Invoke(setProgressBarValue, new object[]{0});
                 AddinModule.CurrentInstance.ContactController.ReadSentMails(progressInc);
                 Invoke(setProgressBarMaxValue, new object[]{100});
                 Thread.Sleep(500);
 
                 /* Step 5: Saving data */
-                Utils.Log("Step (5/5) Saving data");
-                Invoke(setProgressLabel, "(5/5) Saving data");
+                Utils.Log("Step " + Consts.ReloadStep5);
+                Invoke(setProgressLabel, Consts.ReloadStep5);
                 Invoke(setProgressBarValue, new object[]{0});
                 AddinModule.CurrentInstance.ContactController.DataTableToDB();
                 Invoke(setProgressBarValue, new object[]{100});
@@ -251,7 +251,7 @@ namespace SmartContacts {
         /// true if this save fails.
         /// </summary>
         private void CancelProcess() {
-            progressLabel.Text = "Saving the collected data.";
+            progressLabel.Text = Consts.ReloadStopping;
             if (thread != null && thread.IsAlive) {
                 thread.Abort();
                 thread.Join();

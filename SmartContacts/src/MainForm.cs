@@ -36,7 +36,7 @@ namespace SmartContacts
             // exists, InvokeMember throws MissingMethodException.
             GetType().InvokeMember("SetState", BindingFlags.InvokeMethod | BindingFlags.NonPublic | BindingFlags.Instance, null, this,
                                    new object[] {524288, false});
-            Text = "Smart Contacts for Microsoft Outlook";
+            Text = Consts.ProductName;
         }
 
         #endregion
@@ -180,7 +180,7 @@ namespace SmartContacts
                 isMinimized = true;
                 // The collapsed strip is 74 units wide, scaled by the stored DPI. MainForm_Resize
                 // holds it there.
-                Width = Utils.GetSizeFromDpiInt(AddinModule.CurrentInstance.DpiX, 74);
+                Width = Utils.GetSizeFromDpiInt(AddinModule.CurrentInstance.DpiX, Consts.MinimizedSize);
             }
             else
             {
@@ -204,7 +204,7 @@ namespace SmartContacts
                 Config.MinimizedForm = false;
                 isMinimized = false;
                 // This matches the designer's client width.
-                Width = 260;
+                Width = Consts.MaximizedSize;
                 // In a mail window that is not inline, the header is hidden when the pane expands.
                 if (InspectorMailItem != null && !IsInline)
                 {
@@ -270,7 +270,7 @@ namespace SmartContacts
 
         private void MainForm_Resize(object sender, EventArgs e)
         {
-            int formSize = Utils.GetSizeFromDpiInt(AddinModule.CurrentInstance.DpiX, 74);
+            int formSize = Utils.GetSizeFromDpiInt(AddinModule.CurrentInstance.DpiX, Consts.MinimizedSize);
             // While collapsed, any width change is undone. Setting Width raises Resize again, but
             // by then it equals formSize, so it stops there.
             if (isMinimized && Width != formSize)

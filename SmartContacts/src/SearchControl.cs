@@ -71,7 +71,7 @@ namespace SmartContacts
         public SearchControl()
         {
             InitializeComponent();
-            Width = 260;
+            Width = Consts.MaximizedSize;
             // One-shot debounce timer. Each keystroke restarts it, so a search runs only after
             // typing has paused for TimerInterval milliseconds (20 ms). Its Elapsed event is raised
             // on this control's UI thread.
@@ -159,10 +159,9 @@ namespace SmartContacts
             // them.
             Cleanup();
             treeList.ClearNodes();
-            // "Search all contacts" is the placeholder that searchEdit_CustomDisplayText shows for
-            // an empty box. It must match the string there, or the placeholder would be searched
-            // for.
-            if (string.IsNullOrEmpty(searchEdit.Text.Trim()) || searchEdit.Text == "Search all contacts")
+            // Consts.SearchDefaultText is the placeholder that searchEdit_CustomDisplayText shows
+            // for an empty box, so it is not searched for.
+            if (string.IsNullOrEmpty(searchEdit.Text.Trim()) || searchEdit.Text == Consts.SearchDefaultText)
             {
                 treeList.BeginUpdate();
                 TreeListLoad(Consts.ContactGroup.Recent);
@@ -186,8 +185,8 @@ namespace SmartContacts
             DialogResult confirmation =
                 MessageBox.Show(
                     string.Format(
-                        "Are you sure you want to delete contact \"{0}\" from your address book?",
-                        contact.FullName), "Smart Contacts for Microsoft Outlook",
+                        Consts.DeleteDialogText,
+                        contact.FullName), Consts.DeleteDialogTitle,
                     MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
             if (confirmation == DialogResult.OK)
             {
@@ -473,7 +472,7 @@ namespace SmartContacts
         private void TreeListLoadSearch()
         {
             // A blank or placeholder key does nothing, leaving the grouped view in place.
-            if (searchKey.Length == 0 || searchKey == "Search all contacts")
+            if (searchKey.Length == 0 || searchKey == Consts.SearchDefaultText)
                 return;
             TreeListAppendHandler threadAppend = TreeListAppend;
             // TreeListLoadSearch is reached from the System.Timers.Timer Elapsed event, which the
@@ -986,7 +985,7 @@ namespace SmartContacts
         {
             if (string.IsNullOrEmpty(e.Value.ToString()))
             {
-                e.DisplayText = "Search all contacts";
+                e.DisplayText = Consts.SearchDefaultText;
             }
         }
 
@@ -1041,7 +1040,7 @@ namespace SmartContacts
             // searchKey is trimmed, so text made only of spaces counts as empty and restores the
             // grouped view instead of starting a search.
             searchKey = searchEdit.Text.Trim();
-            if (searchEdit.Text == "Search all contacts") return;
+            if (searchEdit.Text == Consts.SearchDefaultText) return;
 
             if (searchKey.Length == 0)
             {
@@ -1317,13 +1316,13 @@ namespace SmartContacts
                         switch (group)
                         {
                             case Consts.ContactGroup.Recent:
-                                nameGroup = "Recent";
+                                nameGroup = Consts.RecentGroupName;
                                 break;
                             case Consts.ContactGroup.Favorites:
-                                nameGroup = "Favorites";
+                                nameGroup = Consts.FavoritesGroupName;
                                 break;
                             case Consts.ContactGroup.Frequent:
-                                nameGroup = "Frequent";
+                                nameGroup = Consts.FrequentGroupName;
                                 break;
                         }
                         using (Brush nameBrush = new SolidBrush(colorName))
@@ -1383,7 +1382,7 @@ namespace SmartContacts
                     sf.Alignment = StringAlignment.Near;
                     Font NameFont = new Font("Segoe UI Regular", 15, GraphicsUnit.Pixel);
                     Brush colorName = new SolidBrush(Color.Black);
-                    e.Appearance.DrawString(e.Cache, "You have no favorite contacts at the  moment.  Please  right-click the contact you want to see here and  select  \"Add  to  Favorites\"", NameCell, NameFont, colorName, sf);
+                    e.Appearance.DrawString(e.Cache, Consts.EmptyFavoritesGroup, NameCell, NameFont, colorName, sf);
                     NameFont.Dispose();
                     colorName.Dispose();
                 }

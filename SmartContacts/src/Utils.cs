@@ -245,15 +245,14 @@ namespace SmartContacts
             // Fixed at true, so RegSuffixes always supplies the trial suffix.
             bool istrial = true;
 
-            string MailFmt = "mailto:{0}?subject={1}&body={2}";
             string mailTo = "support@vendor.example";
-            string mailSubject = Uri.EscapeUriString(string.Format("{0} version {1}/{2}", "Smart Contacts for Microsoft Outlook", vers + Consts.RegSuffixes[istrial] + Consts.ProductCollection_StateSuffixName, Version));
+            string mailSubject = Uri.EscapeUriString(string.Format("{0} version {1}/{2}", Consts.ProductName, vers + Consts.RegSuffixes[istrial] + Consts.ProductCollection_StateSuffixName, Version));
             // Placeholder {5} is always filled with an empty string. Bitness is read from this
             // process: the add-in runs inside Outlook, so an IntPtr.Size of 8 means 64-bit
             // Outlook.
             string mailBody = "{0} ({1})\n{2}{3} ({4}) {5}, {6}Locale - {7}\n{8}, User locale - {9}";
-            mailBody = string.Format(mailBody, "Smart Contacts for Microsoft Outlook", vers + Consts.RegSuffixes[istrial] + Consts.ProductCollection_StateSuffixName, ProductName, (IntPtr.Size == 8) ? " 64-bit" : string.Empty, Version, string.Empty, getLanguageID(), GetCulture(), Environment.OSVersion.VersionString, new CultureInfo(GetUserDefaultLCID()).EnglishName);
-            mailURL = string.Format(MailFmt, mailTo, mailSubject, Uri.EscapeUriString(mailBody));
+            mailBody = string.Format(mailBody, Consts.ProductName, vers + Consts.RegSuffixes[istrial] + Consts.ProductCollection_StateSuffixName, ProductName, (IntPtr.Size == 8) ? " 64-bit" : string.Empty, Version, string.Empty, getLanguageID(), GetCulture(), Environment.OSVersion.VersionString, new CultureInfo(GetUserDefaultLCID()).EnglishName);
+            mailURL = string.Format(Consts.SupportEmailRequestURI, mailTo, mailSubject, Uri.EscapeUriString(mailBody));
             return mailURL;
         }
 
