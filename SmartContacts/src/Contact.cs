@@ -73,7 +73,7 @@ namespace SmartContacts
 
         private bool _disposed;
         private Image _picture;
-        private string _toopTip;
+        private string _toolTip;
 
         /// <summary>
         ///     Wraps the stored Outlook ContactItem specified by the EntryID field.
@@ -196,13 +196,13 @@ namespace SmartContacts
                 // database is not queried again, and FavoriteEmail then returns null.
                 if (_favoriteEmailField == EmailField.None)
                 {
-                    short fevField = AddinModule.CurrentInstance.ContactController.GetFavoriteEmailField(ContactId, false);
+                    short favoriteField = AddinModule.CurrentInstance.ContactController.GetFavoriteEmailField(ContactId, false);
                     _favoriteEmailField = EmailField.Email0;
-                    if (fevField == 1)
+                    if (favoriteField == 1)
                         _favoriteEmailField = EmailField.Email1;
-                    if (fevField == 2)
+                    if (favoriteField == 2)
                         _favoriteEmailField = EmailField.Email2;
-                    if (fevField == 3)
+                    if (favoriteField == 3)
                         _favoriteEmailField = EmailField.Email3;
                 }
                 return _favoriteEmailField;
@@ -236,8 +236,8 @@ namespace SmartContacts
                 {
                     return FavoriteEmail;
                 }
-                int recentEmailField = AddinModule.CurrentInstance.ContactController.RatingEmailField(ContactId);
-                return EmailByFieldNumber(recentEmailField);
+                int ratingEmailField = AddinModule.CurrentInstance.ContactController.RatingEmailField(ContactId);
+                return EmailByFieldNumber(ratingEmailField);
             }
         }
 
@@ -372,7 +372,7 @@ namespace SmartContacts
         {
             get
             {
-                if (_toopTip == null)
+                if (_toolTip == null)
                 {
                     StringBuilder tip = new StringBuilder();
                     if (!string.IsNullOrEmpty(CompanyName))
@@ -406,9 +406,9 @@ namespace SmartContacts
                         }
                         tip.Append("<br>");
                     }
-                    _toopTip = tip.ToString();
+                    _toolTip = tip.ToString();
                 }
-                return _toopTip;
+                return _toolTip;
             }
         }
 

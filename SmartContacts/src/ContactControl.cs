@@ -599,7 +599,7 @@ namespace SmartContacts
             this.pictureToolTip = new DevExpress.Utils.ToolTipController(this.components);
             this.panelTop = new DevExpress.XtraEditors.PanelControl();
             this.contactName = new DevExpress.XtraEditors.LabelControl();
-            this.contactDeliteBtn = new DevExpress.XtraEditors.SimpleButton();
+            this.contactDeleteBtn = new DevExpress.XtraEditors.SimpleButton();
             this.addBtn = new DevExpress.XtraEditors.SimpleButton();
             this.editBtn = new DevExpress.XtraEditors.SimpleButton();
             this.callBtn = new DevExpress.XtraEditors.SimpleButton();
@@ -662,7 +662,7 @@ namespace SmartContacts
             this.panelTop.Appearance.Options.UseBackColor = true;
             this.panelTop.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
             this.panelTop.Controls.Add(this.contactName);
-            this.panelTop.Controls.Add(this.contactDeliteBtn);
+            this.panelTop.Controls.Add(this.contactDeleteBtn);
             this.panelTop.Controls.Add(this.addBtn);
             this.panelTop.Controls.Add(this.editBtn);
             this.panelTop.Controls.Add(this.callBtn);
@@ -695,20 +695,20 @@ namespace SmartContacts
             this.contactName.TabIndex = 18;
             this.contactName.Text = "Jane Doe";
             // 
-            // contactDeliteBtn
+            // contactDeleteBtn
             // 
-            this.contactDeliteBtn.AllowFocus = false;
-            this.contactDeliteBtn.Image = global::SmartContacts.Properties.Resources.ContactDel;
-            this.contactDeliteBtn.ImageLocation = DevExpress.XtraEditors.ImageLocation.MiddleCenter;
-            this.contactDeliteBtn.Location = new System.Drawing.Point(194, 158);
-            this.contactDeliteBtn.LookAndFeel.SkinName = "Red";
-            this.contactDeliteBtn.LookAndFeel.UseDefaultLookAndFeel = false;
-            this.contactDeliteBtn.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
-            this.contactDeliteBtn.Name = "contactDeliteBtn";
-            this.contactDeliteBtn.Size = new System.Drawing.Size(56, 56);
-            this.contactDeliteBtn.TabIndex = 19;
-            this.contactDeliteBtn.ToolTip = "Delete contact";
-            this.contactDeliteBtn.Click += new System.EventHandler(this.deleteButton_Click);
+            this.contactDeleteBtn.AllowFocus = false;
+            this.contactDeleteBtn.Image = global::SmartContacts.Properties.Resources.ContactDel;
+            this.contactDeleteBtn.ImageLocation = DevExpress.XtraEditors.ImageLocation.MiddleCenter;
+            this.contactDeleteBtn.Location = new System.Drawing.Point(194, 158);
+            this.contactDeleteBtn.LookAndFeel.SkinName = "Red";
+            this.contactDeleteBtn.LookAndFeel.UseDefaultLookAndFeel = false;
+            this.contactDeleteBtn.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
+            this.contactDeleteBtn.Name = "contactDeleteBtn";
+            this.contactDeleteBtn.Size = new System.Drawing.Size(56, 56);
+            this.contactDeleteBtn.TabIndex = 19;
+            this.contactDeleteBtn.ToolTip = "Delete contact";
+            this.contactDeleteBtn.Click += new System.EventHandler(this.deleteButton_Click);
             // 
             // addBtn
             // 
@@ -990,7 +990,7 @@ namespace SmartContacts
         private DevExpress.XtraEditors.SimpleButton callBtn;
         private DevExpress.XtraEditors.SimpleButton editBtn;
         private DevExpress.XtraEditors.SimpleButton addBtn;
-        private DevExpress.XtraEditors.SimpleButton contactDeliteBtn;
+        private DevExpress.XtraEditors.SimpleButton contactDeleteBtn;
         private DevExpress.XtraEditors.LabelControl labelControl1;
         private DevExpress.XtraEditors.PanelControl panelControl2;
         private DevExpress.XtraEditors.PanelControl panelControl1;

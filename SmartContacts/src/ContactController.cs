@@ -392,8 +392,8 @@ namespace SmartContacts
                                                AddinModule.CurrentInstance.SqLiteConnection))
             {
                 cmd.Parameters.AddWithValue("@Limit", Config.RecentContactsNumber);
-                cmd.Parameters.AddWithValue("@IgnoreBoth", Contact.ContactIgnore.IgnoreRecent);
-                cmd.Parameters.AddWithValue("@IgnoreRecent", Contact.ContactIgnore.IgnoreBoth);
+                cmd.Parameters.AddWithValue("@IgnoreBoth", Contact.ContactIgnore.IgnoreBoth);
+                cmd.Parameters.AddWithValue("@IgnoreRecent", Contact.ContactIgnore.IgnoreRecent);
 
                 using (SQLiteDataReader dR = cmd.ExecuteReader())
                 {
@@ -685,7 +685,7 @@ namespace SmartContacts
             for (int i = 0; i < totalCount; i++)
             {
                 var idParam = cmdContacts.Parameters.Add("@id", DbType.Int32);
-                var eintryIdParam = cmdContacts.Parameters.Add("@entry_id", DbType.String);
+                var entryIdParam = cmdContacts.Parameters.Add("@entry_id", DbType.String);
                 var firstNameParam = cmdContacts.Parameters.Add("@first_name", DbType.String);
                 var lastNameParam = cmdContacts.Parameters.Add("@last_name", DbType.String);
                 var companyParam = cmdContacts.Parameters.Add("@company", DbType.String);
@@ -706,7 +706,7 @@ namespace SmartContacts
                     if (!tmpContacts.ContainsKey(entryId))
                     {
                         idParam.Value = _emailDataTable.Rows[i]["id"];
-                        eintryIdParam.Value = _emailDataTable.Rows[i]["entry_id"];
+                        entryIdParam.Value = _emailDataTable.Rows[i]["entry_id"];
                         firstNameParam.Value = _emailDataTable.Rows[i]["first_name"];
                         lastNameParam.Value = _emailDataTable.Rows[i]["last_name"];
                         companyParam.Value = _emailDataTable.Rows[i]["company"];

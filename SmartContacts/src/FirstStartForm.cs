@@ -133,7 +133,7 @@ namespace SmartContacts {
         private void FirstStartForm_Shown(object sender, EventArgs e) {
             // Started once the form is shown: under Mono the form records its UI thread only then,
             // and before that its Invoke runs the call on the worker itself.
-            thread = new Thread(ProccessData);
+            thread = new Thread(ProcessData);
             thread.Start();
         }
 
@@ -141,8 +141,8 @@ namespace SmartContacts {
         /// Runs on the worker thread. Every control change goes through Invoke, which waits until
         /// the UI thread has applied it.
         /// </summary>
-        private void ProccessData() {
-            Utils.Log("ProccessData");
+        private void ProcessData() {
+            Utils.Log("ProcessData");
             try {
                 ProgressBarHandler setProgressBarValue = ProgressBarChange;
                 ProgressLabelHandler setProgressLabel = ProgressLabelChange;

@@ -81,10 +81,10 @@ namespace SmartContacts
             {
                 if (currentItem == null)
                 {
-                    var curMailItem = InspectorObj;
-                    if (curMailItem != null && ((Inspector)curMailItem).CurrentItem is MailItem)
+                    var inspector = InspectorObj;
+                    if (inspector != null && ((Inspector)inspector).CurrentItem is MailItem)
                     {
-                        currentItem = (MailItem)((Inspector)curMailItem).CurrentItem;
+                        currentItem = (MailItem)((Inspector)inspector).CurrentItem;
                     }
                 }
 

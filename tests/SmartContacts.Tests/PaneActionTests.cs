@@ -195,7 +195,7 @@ namespace SmartContacts.Tests
                 Host.Run(() =>
                 {
                     Host.AnswerNextDialog(f => f.DialogResult = DialogResult.OK);
-                    Click(card, "contactDeliteBtn");
+                    Click(card, "contactDeleteBtn");
                 });
                 Assert.IsType<SearchControl>(Host.Run(() => Host.Center(pane.Form)));
                 Assert.Equal(0, Host.Run(() => Host.Controller.ContactLoad(id).ContactId));
