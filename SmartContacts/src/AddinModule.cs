@@ -180,8 +180,7 @@ namespace SmartContacts
             {
                 if (ExplorerCollectionItem.FormInstanceCount > 0)
                 {
-                    ADXOlForm form = ExplorerCollectionItem.FormInstances(0);
-                    return form;
+                    return ExplorerCollectionItem.FormInstances(0);
                 }
 
                 return new MainForm();

@@ -41,9 +41,9 @@ namespace SmartContacts
 							if (contact != null && contact.FirstEmail != null)
 							{
 								if (minimized)
-									recipients.Add(contact.Recipient(AddinModule.CurrentInstance.ContactActions.NodeEmailMinimized(node)));
+									recipients.Add(contact.Recipient(NodeEmailMinimized(node)));
 								else
-									recipients.Add(contact.Recipient(AddinModule.CurrentInstance.ContactActions.NodeEmailSearch(node)));
+									recipients.Add(contact.Recipient(NodeEmailSearch(node)));
 							}
 						}
 						// Resolves only after every recipient is added, so the whole selection is

@@ -135,7 +135,6 @@ namespace SmartContacts
                     treeList.FocusedNode = null;
                     this.contact = contact;
                     contact.ContactItem = null;
-                    this.contact.ContactItem = null;
                 }
             }
             catch (Exception ex)
@@ -211,7 +210,6 @@ namespace SmartContacts
                 if (!string.IsNullOrEmpty(contact.ContactItem.HomeFaxNumber))
                     treeList.AppendNode(new object[] { Consts.ContactItemHomeFaxNumber, contact.ContactItem.HomeFaxNumber }, personalRoot, TreeFieldType.Default);
 
-                DateTime birthday = contact.ContactItem.Birthday;
                 // Outlook marks an unset birthday with this year-4501 sentinel, so only real dates
                 // get a row. The age drops by one while this year's birthday is still to come. For
                 // example, born on 20 July, today 30 May, years 30 apart gives age 29.
@@ -307,12 +305,11 @@ namespace SmartContacts
 
         private void pictureToolTip_GetActiveObjectInfo(object sender, ToolTipControllerGetActiveObjectInfoEventArgs e)
         {
-            ToolTipControllerGetActiveObjectInfoEventArgs args = e;
             // The tooltip shows the large picture with the full name as its title.
             ToolTipControlInfo info = new ToolTipControlInfo(sender, String.Empty);
             info.ToolTipImage = contact.PictureSize(Contact.PictureScale.Big);
             info.Title = contact.FullName;
-            args.Info = info;
+            e.Info = info;
         }
 
         TreeListButton treeListButtonFavorite;

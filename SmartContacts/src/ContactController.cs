@@ -257,11 +257,9 @@ namespace SmartContacts
         public ContactList Find(string inputString)
         {
             Stopwatch timer = Stopwatch.StartNew();
-            string str = inputString;
-
             // Only the first empty entry is removed here. The sort then brings identical words
             // together so the loop below keeps each distinct word once.
-            List<string> parsedInput = new List<string>(str.Split(' '));
+            List<string> parsedInput = new List<string>(inputString.Split(' '));
             parsedInput.Remove(string.Empty);
             parsedInput.Sort();
             for (int i = 0; i < parsedInput.Count - 1;)
@@ -1118,10 +1116,7 @@ namespace SmartContacts
           
           // Precondition: name is non-null and non-empty, otherwise indexing throws. Quotes are
           // stripped only when they both open and close the name.
-          char a = name[0];
-          bool b = a.Equals('\'');
-          char c = name[name.Length - 1];
-          if (b && c.Equals('\''))
+          if (name[0] == '\'' && name[name.Length - 1] == '\'')
           {
             name = name.Trim(new[] { '\'' });
           }

@@ -88,8 +88,7 @@ namespace SmartContacts
                     }
                 }
 
-                if (currentItem != null) { return currentItem; }
-                else { return null; }
+                return currentItem;
             }
             set { currentItem = value; }
         }

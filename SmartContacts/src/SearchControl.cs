@@ -210,13 +210,13 @@ namespace SmartContacts
                 MailItem mailItem = parentForm.InspectorMailItem;
                 if (mailItem != null)
                 {
-                    Recipients recips = mailItem.Recipients as Recipients;
+                    Recipients recips = mailItem.Recipients;
                     if (recips != null)
                     {
                         bool found = false;
                         for (int i = 1; i <= recips.Count; i++)
                         {
-                            Recipient rp = recips[i] as Recipient;
+                            Recipient rp = recips[i];
                             if (rp != null)
                             {
                                 // Only resolved recipients are compared, case-insensitively. An
@@ -577,12 +577,12 @@ namespace SmartContacts
                 MailItem mailItem = parentForm.InspectorMailItem;
                 if (mailItem != null)
                 {
-                    Recipients recips = mailItem.Recipients as Recipients;
+                    Recipients recips = mailItem.Recipients;
                     if (recips != null)
                     {
                         for (int i = 1; i <= recips.Count; i++)
                         {
-                            Recipient rp = recips[i] as Recipient;
+                            Recipient rp = recips[i];
                             if (rp != null)
                             {
                                 if (rp.Resolved && rp.Address.ToLowerInvariant() == emailAddress.ToLowerInvariant())
@@ -638,7 +638,7 @@ namespace SmartContacts
                             // walked.
                             Dictionary<int, KeyValuePair<string, int>> changeDetails =
                                 new Dictionary<int, KeyValuePair<string, int>>();
-                            Recipients recips = inspectorMailItem.Recipients as Recipients;
+                            Recipients recips = inspectorMailItem.Recipients;
                             if (recips != null)
                             {
                                 // Walk the recipients from last to first, because Remove shifts
@@ -646,7 +646,7 @@ namespace SmartContacts
                                 // entry that slides into the removed slot.
                                 for (int j = recips.Count; j >= 1; j--)
                                 {
-                                    Recipient recip = recips[j] as Recipient;
+                                    Recipient recip = recips[j];
                                     if (dictionaryOldEmail.ContainsKey(recip.Address))
                                     {
                                         string newAddress = dictionaryOldEmail[recip.Address];

@@ -163,8 +163,8 @@ namespace SmartContacts
                 }
                 else
                 {
-                    var recta = hit.CellInfo.Bounds;
-                    p.Offset(-recta.Left, -recta.Top);
+                    rect = hit.CellInfo.Bounds;
+                    p.Offset(-rect.Left, -rect.Top);
                     if (bounds.Contains(p) && OnClick != null && Enabled)
                     {
                         selectedNode = null;

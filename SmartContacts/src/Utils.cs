@@ -84,14 +84,13 @@ namespace SmartContacts
 
         public static string GetAppDirectory()
         {
-            Assembly assembly = Assembly.GetExecutingAssembly(); ;
+            Assembly assembly = Assembly.GetExecutingAssembly();
             // CodeBase is a file URI of the load location, unlike Location, which may point into a
             // shadow-copy cache. UnescapeDataString turns "%20" back into spaces before the
             // directory is taken.
             UriBuilder uri = new UriBuilder(assembly.CodeBase);
             string path = Uri.UnescapeDataString(uri.Path);
-            string ret = Path.GetDirectoryName(path);
-            return ret;
+            return Path.GetDirectoryName(path);
         }
 
         internal static void Log(object text)
@@ -288,9 +287,7 @@ namespace SmartContacts
         {
             Assembly assembly = Assembly.GetExecutingAssembly();
             System.Version ver = assembly.GetName().Version;
-            string Version = string.Format("{0}.{1}.{2}.{3}", ver.Major, ver.Minor, ver.Build, ver.Revision);
-            
-            return Version;
+            return string.Format("{0}.{1}.{2}.{3}", ver.Major, ver.Minor, ver.Build, ver.Revision);
         }
 
         /// <summary>
