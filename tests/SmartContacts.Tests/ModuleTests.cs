@@ -1,4 +1,4 @@
-// The module's jobs, driven through the host's own events as the framework forwards them, and the skin library.
+// The module's work, driven through the host's own events as the framework forwards them, and the skin library.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,4 +1,4 @@
-// Pane jobs behind the licence check: group actions, compose mode, the contact card, collapse and expand,
+// The pane's actions behind the licence check: group actions, compose mode, the contact card, collapse and expand,
 // the settings, about and key buttons.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The rules the jobs rest on: rating order, search, ignore values, address updates, ids, names, settings, addresses picked.
+// The rules the module and the pane rest on: rating order, search, ignore values, address updates, ids, names, settings, addresses picked.
 using System;
 using System.Data.SQLite;
 using System.Linq;
